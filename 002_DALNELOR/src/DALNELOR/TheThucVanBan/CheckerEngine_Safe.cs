@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DALNELOR.TheThucVanBan;
-using WordTools;
 using Microsoft.Office.Interop.Word;
 
 namespace DALNELOR.TheThucVanBan

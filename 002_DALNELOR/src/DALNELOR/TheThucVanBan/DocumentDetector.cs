@@ -342,7 +342,7 @@ namespace DALNELOR.TheThucVanBan
                 }
 
                 // 4. Tự động chuyển đổi và Áp dụng bộ quy chuẩn phù hợp
-                UserConfig.CurrentStandard = isParty ? RuleStandard.Party05HD : RuleStandard.GovNghiDinh30;
+                UserConfig.CurrentStandard = isParty ? RuleStandard.HD05_Dang : RuleStandard.ND30;
                 // The choice is saved right after it is set, so it persists even if the report
                 // step fails.
                 UserConfig.SaveStandard();

@@ -138,7 +138,7 @@ namespace DALNELOR.TheThucVanBan
                 {
                     if (app != null && app.ActiveWindow != null)
                     {
-                        _instance.Show(new WindowWrapper(new IntPtr(app.ActiveWindow.Hwnd)));
+                        _instance.Show(new SyncWindowWrapper(new IntPtr(app.ActiveWindow.Hwnd)));
                     }
                     else
                     {

@@ -2,7 +2,6 @@ using Microsoft.Office.Interop.Word;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using DALNELOR.TheThucVanBan.Properties;
 using System.Drawing.Text;
 using Application = Microsoft.Office.Interop.Word.Application;
 
@@ -265,7 +264,7 @@ namespace DALNELOR.TheThucVanBan
         }
 
         // Xác định trạng thái xoay ngang
-        private static bool DetectIsLandscape(Application app, Document doc, Range targetRange, bool? forceLandscape)
+        private static bool DetectIsLandscape(Application app, Document doc, Range targetRange, bool? forceLandscape = null)
         {
             // A forced value wins. Otherwise the checks go in order: target range, selection,
             // first document section, then document PageSetup. The first landscape hit returns

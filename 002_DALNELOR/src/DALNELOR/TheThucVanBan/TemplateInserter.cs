@@ -6,7 +6,7 @@ using Microsoft.Office.Interop.Word;
 
 namespace DALNELOR.TheThucVanBan
 {
-    public static class TemplateInserter
+    public static partial class TemplateInserter
     {
         /// <summary>
         /// orgLevel 1 and 3 select their own template. Any other value gets the default. Returns

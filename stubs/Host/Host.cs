@@ -37,7 +37,7 @@ namespace Host
             this.word = word; this.addin = addin;
             Text = "Word — " + word.ActiveDocument.Name;
             Size = new Size(1100, 760);
-            var ribbonPanel = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = true };
+            var ribbonPanel = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 330, AutoScroll = true, WrapContents = true };
             var save = new Button { Text = "Lưu tài liệu", AutoSize = true };
             save.Click += (s, e) => SaveDocument();
             ribbonPanel.Controls.Add(save);
@@ -45,8 +45,8 @@ namespace Host
             var root = XDocument.Parse(ribbonXml).Root;
             foreach (var group in root.Descendants(ns + "group"))
             {
-                var box = new GroupBox { Text = (string)group.Attribute("label"), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
-                var flow = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Dock = DockStyle.Fill, MaximumSize = new Size(520, 0) };
+                var box = new GroupBox { Text = (string)group.Attribute("label"), Size = new Size(300, 310) };
+                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
                 foreach (var el in group.Elements()) { var c = MakeControl(el); if (c != null) flow.Controls.Add(c); }
                 box.Controls.Add(flow);
                 ribbonPanel.Controls.Add(box);
@@ -56,6 +56,7 @@ namespace Host
             word.MainWindowHandle = Handle;
             string onLoad = (string)root.Attribute("onLoad");
             if (onLoad != null) Call(onLoad, this);
+            Invalidate();
             ShowDocument();
         }
 
@@ -153,7 +154,9 @@ namespace Host
         {
             if (word.Documents.Count == 0) return;
             // One character on screen for each character of the document, so that selections match.
+            int caret = Math.Min(docText.SelectionStart, word.ActiveDocument.Content.End);
             docText.Text = word.ActiveDocument.Content.Text.Replace('\a', '¦').Replace('\r', '\n').Replace('\f', '\n').Replace('\v', '\n');
+            docText.Select(caret, 0);
         }
 
         private void SaveDocument()
@@ -166,7 +169,7 @@ namespace Host
             Text = "Word — " + doc.Name;
         }
 
-        public void Invalidate() { foreach (var r in refreshers) r(); }
+        public new void Invalidate() { foreach (var r in refreshers) r(); }
         public void InvalidateControl(string ControlID) { Invalidate(); }
     }
 

@@ -19,5 +19,22 @@ namespace DALNELOR.Tests
             Assert.Equal("Times New Roman", a.Doc.Paragraphs[1].Range.Font.Name);
             Assert.Single(msgs);
         }
+
+        [Fact]
+        public void ChuaKichHoatThiMoFormKichHoatVaKhongChuyenMa()
+        {
+            var a = new AddIn("C\u00ebng ho\u00b5");
+            a.Doc.Paragraphs[1].Range.Font.Name = ".VnTime";
+            bool shown = false;
+            Ui.Run(() => a.Connect.OnAction(new Control1("btnChuyenMa")), f =>
+            {
+                if (!(f is DALNELOR.TheThucVanBan.FormKichHoat)) return false;
+                shown = true;
+                f.Close();
+                return true;
+            });
+            Assert.True(shown);
+            Assert.Equal("C\u00ebng ho\u00b5\r", a.Text);
+        }
     }
 }

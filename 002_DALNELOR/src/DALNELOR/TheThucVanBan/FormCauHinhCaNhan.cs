@@ -1340,7 +1340,7 @@ namespace DALNELOR.TheThucVanBan
         {
             // forceRead: false lets an already loaded configuration be reused instead of read
             // again.
-            UserConfig.EnsureLoaded(forceRead: false);
+            UserConfig.EnsureLoaded(force: false);
 
             // Load Tab 1
             rbND30.Checked = !UserConfig.IsDangStandard;
@@ -1486,7 +1486,7 @@ namespace DALNELOR.TheThucVanBan
                 // SaveStandard and SaveMargins take no arguments and run after these assignments,
                 // which persist the values just put on UserConfig. The properties must be set
                 // first.
-                UserConfig.CurrentStandard = rbDang.Checked ? RuleStandard.DangHDVPTW2026 : RuleStandard.ND30_v2020;
+                UserConfig.CurrentStandard = rbDang.Checked ? RuleStandard.HD05_Dang : RuleStandard.ND30;
                 UserConfig.TopMarginCm = (float)numTop.Value;
                 UserConfig.BottomMarginCm = (float)numBottom.Value;
                 UserConfig.LeftMarginCm = (float)numLeft.Value;

@@ -24,7 +24,7 @@ namespace DALNELOR.TheThucVanBan
         /// Unit codes matched case-sensitively by Find. Each shares the same first three
         /// characters, which stay upright while the rest of the code is set italic.
         /// </summary>
-        private static readonly string[] EVN_UNITS_LIST = new string[]
+        internal static readonly string[] EVN_UNITS_LIST = new string[]
         {
             "EVNNPC", "EVNNPT", "EVNCPC", "EVNSPC", "EVNHCMC", "EVNHANOI",
             "EVNGENCO1", "EVNGENCO2", "EVNGENCO3", "EVNICT"

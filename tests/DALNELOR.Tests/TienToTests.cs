@@ -55,6 +55,15 @@ namespace DALNELOR.Tests
             Assert.Contains("ĐÃ CHUYỂN ĐỔI THÀNH CÔNG CHO 3 ĐỀ MỤC", msgs[0]);
             Assert.Contains("Toàn bộ tài liệu", msgs[0]);
             Assert.Equal(new[] { "Mục 3. Tiêu chuẩn áp dụng", "3.1. Yêu cầu kỹ thuật chung", "2.5 A dòng định mức", "TT", "Thiết bị", "2", "Máy biến áp", "1.2. Đặc tính kỹ thuật", "3. Thử nghiệm" }, Paras(a.Doc));
+
+            // Chế độ tịnh tiến +1: chọn nó thì bỏ chế độ cố định, mọi cấp đầu cộng thêm 1.
+            msgs = a.Click("btnTienTo", null, OnForm(f =>
+            {
+                Ctl<RadioButton>(f, "radModeOffset").PerformClick();
+                Ctl<RadioButton>(f, "radScopeDocument").PerformClick();
+                Ctl<Button>(f, "btnApplyShift").PerformClick();
+            }));
+            Assert.Equal(new[] { "Mục 4. Tiêu chuẩn áp dụng", "4.1. Yêu cầu kỹ thuật chung", "2.5 A dòng định mức", "TT", "Thiết bị", "2", "Máy biến áp", "2.2. Đặc tính kỹ thuật", "4. Thử nghiệm" }, Paras(a.Doc));
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace DALNELOR.TheThucVanBan
             
             FlowLayoutPanel flowPrefix = new FlowLayoutPanel() { Location = new Point(15, 25), Size = new Size(780, 36), FlowDirection = FlowDirection.LeftToRight, WrapContents = false, AutoSize = false };
             radModeFixed = new RadioButton() { Text = "Đổi tiền tố cố định:", AutoSize = true, Checked = true, Font = new Font("Segoe UI", 9.5f, FontStyle.Bold), ForeColor = Color.FromArgb(16, 110, 190), Margin = new Padding(0, 4, 10, 0) };
-            radModeFixed.CheckedChanged += (s, e) => { UpdateModeControls(); UpdatePreview(); };
+            radModeFixed.CheckedChanged += (s, e) => { if (radModeFixed.Checked) radModeOffset.Checked = false; UpdateModeControls(); UpdatePreview(); };
 
             Label lblFromOld = new Label() { Text = "Từ đầu:", AutoSize = true, Font = new Font("Segoe UI", 9.5f), Margin = new Padding(0, 6, 4, 0) };
             txtOldPrefix = new TextBox() { Text = "1", Width = 45, Font = new Font("Segoe UI", 9.5f, FontStyle.Bold), TextAlign = HorizontalAlignment.Center, Margin = new Padding(0, 3, 14, 0) };
@@ -122,7 +122,7 @@ namespace DALNELOR.TheThucVanBan
 
             FlowLayoutPanel flowOffset = new FlowLayoutPanel() { Location = new Point(15, 68), Size = new Size(780, 36), FlowDirection = FlowDirection.LeftToRight, WrapContents = false, AutoSize = false };
             radModeOffset = new RadioButton() { Text = "Tịnh tiến cộng thêm (Offset):", AutoSize = true, Font = new Font("Segoe UI", 9.5f, FontStyle.Bold), ForeColor = Color.Black, Margin = new Padding(0, 4, 10, 0) };
-            radModeOffset.CheckedChanged += (s, e) => { UpdateModeControls(); UpdatePreview(); };
+            radModeOffset.CheckedChanged += (s, e) => { if (radModeOffset.Checked) radModeFixed.Checked = false; UpdateModeControls(); UpdatePreview(); };
 
             // The offset is limited to -10..50 and is used only in offset mode.
             numOffset = new NumericUpDown() { Minimum = -10, Maximum = 50, Value = 1, Width = 55, Enabled = false, Font = new Font("Segoe UI", 9.5f, FontStyle.Bold), TextAlign = HorizontalAlignment.Center, Margin = new Padding(0, 3, 10, 0) };

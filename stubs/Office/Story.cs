@@ -67,6 +67,8 @@ namespace Microsoft.Office.Interop.Word
             CharFormat cf = (Chars.Count == 0 ? new CharFormat() : Chars[Math.Max(0, Math.Min(pos > 0 && Text[pos - 1] != '\a' ? pos - 1 : pos, Chars.Count - 1))]).Clone();
             cf.SectionBreak = false;
             ParaFormat pf = Paras.Count == 0 ? new ParaFormat() : Paras[Math.Min(pos, Paras.Count - 1)];
+            // Text put after the story's last mark goes into a new last paragraph, so the story still ends with a mark.
+            if (pos == Text.Length && pos > 0 && !s.EndsWith("\r")) { Text.Append('\r'); Chars.Add(cf); Paras.Add(pf); }
             Text.Insert(pos, s);
             for (int i = 0; i < s.Length; i++) { Chars.Insert(pos + i, cf); Paras.Insert(pos + i, pf); }
             foreach (var w in ranges.ToArray())

@@ -79,6 +79,80 @@ namespace DALNELOR.TheThucVanBan
             return "Chuẩn: " + UserConfig.StandardDisplayName;
         }
 
+        /// <summary>Tên loại văn bản của ô chọn "Chèn Tên Loại &amp; Trích Yếu".</summary>
+        private static readonly string[] TEN_LOAI = { "QUYẾT ĐỊNH", "NGHỊ QUYẾT", "CHỈ THỊ", "QUY CHẾ", "QUY ĐỊNH", "THÔNG BÁO", "HƯỚNG DẪN", "CHƯƠNG TRÌNH", "KẾ HOẠCH", "PHƯƠNG ÁN", "ĐỀ ÁN", "BÁO CÁO", "TỜ TRÌNH", "BIÊN BẢN", "CÔNG ĐIỆN", "GIẤY MỜI" };
+
+        /// <summary>Hình thức bản sao của ô chọn "Thể Thức Bản Sao".</summary>
+        private static readonly string[] BAN_SAO = { "SAO Y", "SAO LỤC", "TRÍCH SAO" };
+
+        /// <summary>Trích yếu gõ ở ô "Trích Yếu", dùng khi chèn tên loại.</summary>
+        private string trichYeu = "";
+
+        /// <summary>Mục vừa chọn ở một ô chọn: chỉ mục và mã (id) của mục.</summary>
+        private int mucChon = -1;
+        private string maMucChon;
+
+        /// <summary>Số mục của ô chọn: các mẫu đã lưu trong UserPresets, hoặc danh sách cố định.</summary>
+        public int GetSoMuc(IRibbonControl control)
+        {
+            switch (control.Id)
+            {
+                case "ddCoQuanHanhChinh": return UserPresets.Data.agencies_admin.Count;
+                case "ddCoQuanDang": return UserPresets.Data.agencies_party.Count;
+                case "ddNguoiKy": return UserPresets.Data.signers_list.Count;
+                case "ddNoiNhan": return UserPresets.Data.recipients_list.Count;
+                case "ddTenLoai": return TEN_LOAI.Length;
+                case "ddBanSao": return BAN_SAO.Length;
+            }
+            return 0;
+        }
+
+        public string GetNhanMuc(IRibbonControl control, int index)
+        {
+            switch (control.Id)
+            {
+                case "ddCoQuanHanhChinh": { var p = UserPresets.Data.agencies_admin[index]; return string.IsNullOrEmpty(p.alias) ? p.agency_name : p.alias; }
+                case "ddCoQuanDang": { var p = UserPresets.Data.agencies_party[index]; return string.IsNullOrEmpty(p.alias) ? p.party_name : p.alias; }
+                case "ddNguoiKy": { var p = UserPresets.Data.signers_list[index]; return string.IsNullOrEmpty(p.alias) ? (p.title + " - " + p.fullname).Replace("\r", " ") : p.alias; }
+                case "ddNoiNhan": return UserPresets.Data.recipients_list[index].title;
+                case "ddTenLoai": return TEN_LOAI[index];
+                case "ddBanSao": return BAN_SAO[index];
+            }
+            return "";
+        }
+
+        /// <summary>Mã của mục: id của mẫu đã lưu, hoặc tên ô chọn kèm chỉ mục với danh sách cố định.</summary>
+        public string GetMaMuc(IRibbonControl control, int index)
+        {
+            switch (control.Id)
+            {
+                case "ddCoQuanHanhChinh": return UserPresets.Data.agencies_admin[index].id;
+                case "ddCoQuanDang": return UserPresets.Data.agencies_party[index].id;
+                case "ddNguoiKy": return UserPresets.Data.signers_list[index].id;
+                case "ddNoiNhan": return UserPresets.Data.recipients_list[index].id;
+            }
+            return control.Id + "_" + index;
+        }
+
+        /// <summary>Chọn một mục ở ô chọn: chạy chức năng của ô sau khi qua kiểm tra bản quyền.</summary>
+        public void OnChonMuc(IRibbonControl control, string selectedId, int selectedIndex)
+        {
+            if (KiemTraBanQuyen()) ChayChucNang(control, selectedId, selectedIndex);
+        }
+
+        /// <summary>Ô nhập chữ chỉ lưu lại chữ đã gõ; chức năng dùng nó chạy khi chọn mục.</summary>
+        public void OnNhapChu(IRibbonControl control, string text)
+        {
+            if (control.Id == "txtTrichYeu") trichYeu = text ?? "";
+        }
+
+        internal void ChayChucNang(IRibbonControl control, string selectedId, int selectedIndex)
+        {
+            mucChon = selectedIndex;
+            maMucChon = selectedId;
+            ChayChucNang(control);
+        }
+
         /// <summary>Chức năng của từng nút, chạy sau khi đã qua kiểm tra bản quyền.</summary>
         internal void ChayChucNang(IRibbonControl control)
         {
@@ -118,6 +192,21 @@ namespace DALNELOR.TheThucVanBan
                 case "btnKhoiPhucLienKet": FormSyncHelper.KhoiPhucLienKetVaThongBao(app); break;
                 case "tglMauVanBan": FormSampleSidebar.ToggleSidebar(app); break;
                 case "btnDanhSo": using (App.Formatting.NumberingForm frm = new App.Formatting.NumberingForm(app)) frm.ShowDialog(); break;
+                case "btnTieuDeTongCongTy": case "btnTieuDeCongTy": case "btnTieuDeDienLuc": case "btnTieuDeTapDoan": case "btnTieuDeCaNhan":
+                    if (CoTaiLieu()) TemplateInserter.InsertHeaderTable(app, int.Parse(control.Tag)); break;
+                case "ddCoQuanHanhChinh": if (CoTaiLieu()) TemplateInserter.InsertAdminAgencyByIndex(app, mucChon, maMucChon); break;
+                case "ddCoQuanDang": if (CoTaiLieu()) TemplateInserter.InsertPartyAgencyByIndex(app, mucChon, maMucChon); break;
+                case "ddTenLoai":
+                    if (CoTaiLieu() && mucChon >= 0 && mucChon < TEN_LOAI.Length) TemplateInserter.InsertDocTitleAndSubject(app, TEN_LOAI[mucChon], trichYeu);
+                    break;
+                case "btnNoiNhanChuKy": if (CoTaiLieu()) TemplateInserter.InsertFooterTable(app); break;
+                case "btnNoiNhanChuKyCaNhan": if (CoTaiLieu()) TemplateInserter.InsertCustomFooterTable(app); break;
+                case "ddNguoiKy": if (CoTaiLieu()) TemplateInserter.InsertSavedSignerByIndex(app, mucChon, 0, maMucChon); break;
+                case "ddNoiNhan": if (CoTaiLieu()) TemplateInserter.InsertSavedRecipientByIndex(app, mucChon, maMucChon); break;
+                case "btnPhuLuc": if (CoTaiLieu()) TemplateInserter.InsertPhuLucHeader(app); break;
+                case "ddBanSao":
+                    if (CoTaiLieu() && mucChon >= 0 && mucChon < BAN_SAO.Length) TemplateInserter.InsertBanSaoHeader(app, BAN_SAO[mucChon]);
+                    break;
             }
         }
 

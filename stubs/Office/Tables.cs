@@ -115,8 +115,10 @@ namespace Microsoft.Office.Interop.Word
     public class Cell
     {
         private readonly Table table;
-        internal readonly int[] span;
-        internal Cell(Table table, int row, int col, int[] span) { this.table = table; RowIndex = row; ColumnIndex = col; this.span = span; }
+        private readonly int[] span0;
+        /// <summary>The cell's current span, read again from the table's text, so that a Cell kept across edits still covers its cell.</summary>
+        internal int[] span { get { var spans = table.CellSpans(); int k = table.RowCounts.Take(RowIndex - 1).Sum() + ColumnIndex - 1; return k < spans.Count ? spans[k] : span0; } }
+        internal Cell(Table table, int row, int col, int[] span) { this.table = table; RowIndex = row; ColumnIndex = col; span0 = span; }
         internal string Text() { return table.range.story.Text.ToString(span[0], span[1] - span[0]).Replace("\r", " ").Replace("\t", " "); }
         public int RowIndex { get; private set; }
         public int ColumnIndex { get; private set; }

@@ -360,7 +360,8 @@ namespace Microsoft.Office.Interop.Word
         public Paragraph this[int index] { get { var sp = spans[index - 1]; return new Paragraph(story, sp[0], sp[1]); } }
         public Paragraph First { get { return this[1]; } }
         public Paragraph Last { get { return this[Count]; } }
-        public Paragraph Add(object Range = null) { var r = Range as Range; int at = r != null ? r.Start : story.Length - 1; story.Insert(at, "\r"); return new Paragraph(story, story.ParaStart(at + 1), story.ParaEnd(at + 1)); }
+        // With a range the new blank paragraph goes before it; without one it becomes the last paragraph.
+        public Paragraph Add(object Range = null) { var r = Range as Range; int at = r != null ? r.Start : story.Length - 1; story.Insert(at, "\r"); int p = r != null ? at : at + 1; return new Paragraph(story, story.ParaStart(p), story.ParaEnd(p)); }
         public WdParagraphAlignment Alignment { get { return new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]).Alignment; } set { new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]).Alignment = value; } }
         public ParagraphFormat Format { get { return new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]); } }
         public IEnumerator GetEnumerator() { foreach (var sp in spans) yield return new Paragraph(story, sp[0], sp[1]); }

@@ -238,5 +238,35 @@ namespace DALNELOR.Tests
             Para(a.Doc, "Về việc").Range.Delete();
             Assert.Equal(new[] { "TL04" }, tl(a.Doc));
         }
+
+        [Fact]
+        public void SuaTuDongGiuBangTieuDeDangMotHang()
+        {
+            RuleStandard old = UserConfig.CurrentStandard;
+            try
+            {
+                UserConfig.CurrentStandard = RuleStandard.HD05_Dang;
+                var a = new AddIn(
+                    "ĐẢNG BỘ TỔNG CÔNG TY ĐIỆN LỰC MIỀN BẮC\rĐảng ủy Công ty Điện lực An Phú\r*\rSố 12-CV/ĐU\rV/v triển khai công tác năm\tĐẢNG CỘNG SẢN VIỆT NAM\rAn Phú, ngày 05 tháng 03 năm 2025",
+                    "Kính gửi: Các chi bộ trực thuộc",
+                    "Ban Thường vụ Đảng ủy đề nghị các chi bộ triển khai công tác năm./.");
+                a.Click("btnSuaTuDong");
+                var tbl = a.Doc.Tables[1];
+                Assert.Equal(1, tbl.Rows.Count);
+                var agency = Para(a.Doc, "ĐẢNG ỦY CÔNG TY");
+                Assert.Equal(-1, agency.Range.Font.Bold);
+                Assert.Equal(UserConfig.FontSize_HD05_PartyAgency, agency.Range.Font.Size);
+                Assert.Equal(0, Para(a.Doc, "Số 12").Range.Font.Italic);
+                Assert.Equal(-1, Para(a.Doc, "V/v").Range.Font.Italic);
+                var title = Para(a.Doc, "ĐẢNG CỘNG SẢN");
+                Assert.Equal(-1, title.Range.Font.Bold);
+                Assert.Equal(UserConfig.FontSize_HD05_TieuDeDang, title.Range.Font.Size);
+                Assert.Equal(-1, Para(a.Doc, "An Phú,").Range.Font.Italic);
+                // One rule, under the Party title.
+                Assert.Equal(1, a.Doc.Shapes.Count);
+                Assert.True(a.Doc.Shapes[1].Anchor.Start >= title.Range.Start && a.Doc.Shapes[1].Anchor.Start < title.Range.End);
+            }
+            finally { UserConfig.CurrentStandard = old; }
+        }
     }
 }

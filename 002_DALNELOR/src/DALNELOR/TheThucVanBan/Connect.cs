@@ -79,7 +79,7 @@ namespace DALNELOR.TheThucVanBan
             return "Chuẩn: " + UserConfig.StandardDisplayName;
         }
 
-        /// <summary>Tên loại văn bản của ô chọn "Chèn Tên Loại &amp; Trích Yếu".</summary>
+        /// <summary>Tên loại văn bản của ô chọn "Chèn Tên Loại Và Trích Yếu".</summary>
         private static readonly string[] TEN_LOAI = { "QUYẾT ĐỊNH", "NGHỊ QUYẾT", "CHỈ THỊ", "QUY CHẾ", "QUY ĐỊNH", "THÔNG BÁO", "HƯỚNG DẪN", "CHƯƠNG TRÌNH", "KẾ HOẠCH", "PHƯƠNG ÁN", "ĐỀ ÁN", "BÁO CÁO", "TỜ TRÌNH", "BIÊN BẢN", "CÔNG ĐIỆN", "GIẤY MỜI" };
 
         /// <summary>Hình thức bản sao của ô chọn "Thể Thức Bản Sao".</summary>

@@ -252,7 +252,9 @@ namespace DALNELOR.TheThucVanBan
             updatedAtOut = "";
 
             Exception lastEx = null;
-            foreach (string url in VERIFY_URLS)
+            // Giá trị "ServerUrl" trong Registry (nếu có) thay cho các máy chủ mặc định, ví dụ http://127.0.0.1:18080
+            string serverUrl = Registry.GetValue("HKEY_CURRENT_USER\\" + REG_KEY, "ServerUrl", null) as string;
+            foreach (string url in string.IsNullOrEmpty(serverUrl) ? VERIFY_URLS : new string[] { serverUrl.TrimEnd('/') + "/api/addin/license/verify" })
             {
                 try
                 {

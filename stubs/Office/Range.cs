@@ -113,7 +113,8 @@ namespace Microsoft.Office.Interop.Word
 
         public void Collapse(object Direction = null)
         {
-            if (ToInt(Direction, (int)WdCollapseDirection.wdCollapseStart) == (int)WdCollapseDirection.wdCollapseEnd) start = end; else end = start;
+            // Collapsed to its end, a range that ends the story stands before the story's last mark, as in Word.
+            if (ToInt(Direction, (int)WdCollapseDirection.wdCollapseStart) == (int)WdCollapseDirection.wdCollapseEnd) start = end = end == story.Length && end > start ? end - 1 : end; else end = start;
         }
         public void Collapse(ref object Direction) { Collapse(Direction); }
 

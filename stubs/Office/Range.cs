@@ -363,7 +363,8 @@ namespace Microsoft.Office.Interop.Word
         public Paragraph Add(object Range = null) { var r = Range as Range; int at = r != null ? r.Start : story.Length - 1; story.Insert(at, "\r"); return new Paragraph(story, story.ParaStart(at + 1), story.ParaEnd(at + 1)); }
         public WdParagraphAlignment Alignment { get { return new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]).Alignment; } set { new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]).Alignment = value; } }
         public ParagraphFormat Format { get { return new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]); } }
-        public IEnumerator GetEnumerator() { foreach (var sp in spans) yield return new Paragraph(story, sp[0], sp[1]); }
+        // All paragraphs are made before the first is handed out, so (as in Word) each one follows the edits made to those before it.
+        public IEnumerator GetEnumerator() { foreach (var p in spans.Select(sp => new Paragraph(story, sp[0], sp[1])).ToList()) yield return p; }
     }
 
     /// <summary>Words (runs of letters or digits with their trailing spaces, or single other characters), or sentences.</summary>

@@ -198,8 +198,8 @@ namespace App.Formatting
         /// </summary>
         private string ToRoman(int number)
         {
-            // Zero and negatives are returned as digits instead of an empty string.
-            if (number < 1) return number.ToString();
+            // Negatives are returned as digits; zero ends the recursion with the empty string below.
+            if (number < 0) return number.ToString();
             if (number >= 1000) return "M" + ToRoman(number - 1000);
             if (number >= 900) return "CM" + ToRoman(number - 900);
             if (number >= 500) return "D" + ToRoman(number - 500);

@@ -113,7 +113,8 @@ namespace Microsoft.Office.Interop.Word
 
         public void Collapse(object Direction = null)
         {
-            if (ToInt(Direction, (int)WdCollapseDirection.wdCollapseStart) == (int)WdCollapseDirection.wdCollapseEnd) start = end; else end = start;
+            // Collapsed to its end, a range that ends the story stands before the story's last mark, as in Word.
+            if (ToInt(Direction, (int)WdCollapseDirection.wdCollapseStart) == (int)WdCollapseDirection.wdCollapseEnd) start = end = end == story.Length && end > start ? end - 1 : end; else end = start;
         }
         public void Collapse(ref object Direction) { Collapse(Direction); }
 
@@ -364,10 +365,12 @@ namespace Microsoft.Office.Interop.Word
         public Paragraph this[int index] { get { var sp = spans[index - 1]; return new Paragraph(story, sp[0], sp[1]); } }
         public Paragraph First { get { return this[1]; } }
         public Paragraph Last { get { return this[Count]; } }
-        public Paragraph Add(object Range = null) { var r = Range as Range; int at = r != null ? r.Start : story.Length - 1; story.Insert(at, "\r"); return new Paragraph(story, story.ParaStart(at + 1), story.ParaEnd(at + 1)); }
+        // With a range the new blank paragraph goes before it; without one it becomes the last paragraph.
+        public Paragraph Add(object Range = null) { var r = Range as Range; int at = r != null ? r.Start : story.Length - 1; story.Insert(at, "\r"); int p = r != null ? at : at + 1; return new Paragraph(story, story.ParaStart(p), story.ParaEnd(p)); }
         public WdParagraphAlignment Alignment { get { return new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]).Alignment; } set { new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]).Alignment = value; } }
         public ParagraphFormat Format { get { return new ParagraphFormat(story, spans[0][0], spans[spans.Count - 1][1]); } }
-        public IEnumerator GetEnumerator() { foreach (var sp in spans) yield return new Paragraph(story, sp[0], sp[1]); }
+        // All paragraphs are made before the first is handed out, so (as in Word) each one follows the edits made to those before it.
+        public IEnumerator GetEnumerator() { foreach (var p in spans.Select(sp => new Paragraph(story, sp[0], sp[1])).ToList()) yield return p; }
     }
 
     /// <summary>Words (runs of letters or digits with their trailing spaces, or single other characters), or sentences.</summary>

@@ -1,10 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
 using DALNELOR.TheThucVanBan;
 using Xunit;
+using Word = Microsoft.Office.Interop.Word;
 
 namespace DALNELOR.Tests
 {
     public class SpellingTests
     {
+        private static List<ErrorInfo> SoatNhanh(string text, bool chuyenSau = false)
+        {
+            Word.Document doc = new Word.Application().Documents.Add();
+            doc.Content.Text = text;
+            var errors = new List<ErrorInfo>();
+            if (chuyenSau) SpellingChecker.CheckSpellingDeep(doc, errors, (p, s) => { });
+            else SpellingChecker.CheckSpellingFast(doc, errors);
+            return errors;
+        }
+
+        /// <summary>Soát chính tả: cặp từ nhầm lẫn và âm tiết sai đều được báo, câu đúng không có lỗi, từ trong danh sách bỏ qua không bị báo.</summary>
+        [Fact]
+        public void SoatChinhTaVanBan()
+        {
+            var errors = SoatNhanh("Công ty diện lực tỉnh đã ngiêm túc triển khai kế hoạch.");
+            Assert.Equal(2, errors.Count);
+            var capTu = errors.Single(e => e.Code == "CT01");
+            Assert.Equal("diện lực", capTu.Actual);
+            Assert.Equal("điện lực", capTu.Expected);
+            var amTiet = errors.Single(e => e.Code == "CT05");
+            Assert.Equal("ngiêm", amTiet.Actual);
+            Assert.Equal("nghiêm", amTiet.Expected);
+            // Không có thư viện chuyên sâu: lớp ngữ cảnh không thêm gì, bản soát chuyên sâu ra đúng các lỗi trên
+            Assert.Equal(errors.Select(e => e.Desc), SoatNhanh("Công ty diện lực tỉnh đã ngiêm túc triển khai kế hoạch.", true).Select(e => e.Desc));
+
+            Assert.Empty(SoatNhanh("Công ty điện lực tỉnh đã nghiêm túc hòa giải và ủy quyền cho trạm thủy điện."));
+
+            const string nui = "Đoàn công tác khảo sát núi Ngọk Linh.";
+            Assert.Equal("CT04", SoatNhanh(nui).Single().Code);
+            List<CustomKeywordItem> before = CustomKeywordManager.Items;
+            try
+            {
+                CustomKeywordManager.SetItems(new List<CustomKeywordItem> { new CustomKeywordItem("Ngọk", KeywordRuleType.IgnoreSpelling, "", "") });
+                Assert.Empty(SoatNhanh(nui));
+            }
+            finally
+            {
+                CustomKeywordManager.SetItems(before);
+            }
+        }
+
         /// <summary>Kiểu chữ của từ gốc chuyển sang từ sửa: in hoa, hoa đầu mọi từ, hoa chữ đầu, chữ thường.</summary>
         [Fact]
         public void GiuKieuChuHoaThuongCuaTuGoc()

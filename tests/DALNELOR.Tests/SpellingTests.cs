@@ -18,6 +18,21 @@ namespace DALNELOR.Tests
             return errors;
         }
 
+        /// <summary>Soát nhanh và chuyên sâu từ Ribbon: lỗi được tô vàng trong văn bản và báo số lỗi.</summary>
+        [Fact]
+        public void SoatChinhTaTuRibbonToMauVaBaoSoLoi()
+        {
+            foreach (string id in new[] { "btnChinhTaNhanh", "btnChinhTaSau" })
+            {
+                var a = new AddIn("Công ty diện lực tỉnh đã ngiêm túc triển khai kế hoạch.");
+                var msgs = a.Click(id);
+                Assert.Contains("Phát hiện 2 lỗi", msgs.Last());
+                int s = a.Text.IndexOf("ngiêm");
+                Assert.Equal(Word.WdColorIndex.wdYellow, a.Doc.Range(s, s + 5).HighlightColorIndex);
+                Assert.Equal(Word.WdColorIndex.wdNoHighlight, a.Doc.Range(0, 7).HighlightColorIndex);
+            }
+        }
+
         /// <summary>Soát chính tả: cặp từ nhầm lẫn và âm tiết sai đều được báo, câu đúng không có lỗi, từ trong danh sách bỏ qua không bị báo.</summary>
         [Fact]
         public void SoatChinhTaVanBan()

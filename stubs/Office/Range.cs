@@ -135,11 +135,8 @@ namespace Microsoft.Office.Interop.Word
         public void InsertParagraphAfter() { InsertAfter("\r"); }
         public void InsertParagraphBefore() { InsertBefore("\r"); }
         public void InsertParagraph() { Text = "\r"; }
-        // A collapsed range at the very end of a story stands before the story's last mark, as in Word.
-        private void BeforeLastMark() { if (start == end && end == story.Length && end > 0) start = end = end - 1; }
         public void InsertBreak(object Type = null)
         {
-            BeforeLastMark();
             int t = ToInt(Type, (int)WdBreakType.wdPageBreak);
             if (t == (int)WdBreakType.wdLineBreak) { Text = "\v"; return; }
             Text = t == (int)WdBreakType.wdPageBreak ? "\f" : "\f";
@@ -151,7 +148,6 @@ namespace Microsoft.Office.Interop.Word
         public void InsertFile(string FileName, object Range = null, object ConfirmConversions = null, object Link = null, object Attachment = null)
         {
             var src = Documents.Load(story.Doc.Application, FileName, false);
-            BeforeLastMark();
             story.Doc.InsertStory(this, src.MainStory);
         }
         public void InsertFile(string FileName, ref object Range, ref object ConfirmConversions, ref object Link, ref object Attachment) { InsertFile(FileName, Range, ConfirmConversions, Link, Attachment); }

@@ -36,8 +36,8 @@ namespace Host
         {
             this.word = word; this.addin = addin;
             Text = "Word — " + word.ActiveDocument.Name;
-            Size = new Size(1100, 760);
-            var ribbonPanel = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 330, AutoScroll = true, WrapContents = true };
+            Size = new Size(1280, 900);
+            var ribbonPanel = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 530, AutoScroll = true, WrapContents = true };
             var save = new Button { Text = "Lưu tài liệu", AutoSize = true };
             save.Click += (s, e) => SaveDocument();
             ribbonPanel.Controls.Add(save);
@@ -45,7 +45,7 @@ namespace Host
             var root = XDocument.Parse(ribbonXml).Root;
             foreach (var group in root.Descendants(ns + "group"))
             {
-                var box = new GroupBox { Text = (string)group.Attribute("label"), Size = new Size(300, 310) };
+                var box = new GroupBox { Text = (string)group.Attribute("label"), Size = new Size(300, 255) };
                 var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
                 foreach (var el in group.Elements()) { var c = MakeControl(el); if (c != null) flow.Controls.Add(c); }
                 box.Controls.Add(flow);

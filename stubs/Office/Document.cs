@@ -169,7 +169,7 @@ namespace Microsoft.Office.Interop.Word
         public Paragraphs Paragraphs { get { return new Paragraphs(MainStory, 0, MainStory.Length); } }
         public Words Words { get { return new Words(MainStory, 0, MainStory.Length); } }
         public Characters Characters { get { return new Characters(MainStory, 0, MainStory.Length); } }
-        public Tables Tables { get { return new Tables(MainStory, 0, MainStory.Length, true); } }
+        public Tables Tables { get { return new Tables(MainStory, 0, MainStory.Length); } }
         public Sections Sections { get { return new Sections(this, sectionList); } }
         public PageSetup PageSetup { get { return sectionList[0].PageSetup; } set { } }
         public Shapes Shapes { get { return new Shapes(MainStory); } }
@@ -209,7 +209,7 @@ namespace Microsoft.Office.Interop.Word
             var sb = new StringBuilder();
             string t = MainStory.Text.ToString();
             int i = 0;
-            var tables = new Tables(MainStory, 0, MainStory.Length, true).List;
+            var tables = new Tables(MainStory, 0, MainStory.Length).List;
             while (i < t.Length)
             {
                 var tab = tables.FirstOrDefault(x => x.range.Start == i);
@@ -278,7 +278,7 @@ namespace Microsoft.Office.Interop.Word
             story.Tables.RemoveAll(t => t.range.End <= t.range.Start);
             controls.RemoveAll(c => c.story == story && c.range.End < c.range.Start);
             inlineShapes.RemoveAll(s => s.range.story == story && s.range.End <= s.range.Start);
-            fields.RemoveAll(f => f.story == story && f.result.End <= f.result.Start && f.code == null);
+            fields.RemoveAll(f => f.story == story && f.result.End <= f.result.Start);
         }
 
         internal Section SectionAt(int pos)

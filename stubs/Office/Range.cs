@@ -139,7 +139,7 @@ namespace Microsoft.Office.Interop.Word
         {
             int t = ToInt(Type, (int)WdBreakType.wdPageBreak);
             if (t == (int)WdBreakType.wdLineBreak) { Text = "\v"; return; }
-            Text = t == (int)WdBreakType.wdPageBreak ? "\f" : "\f";
+            Text = "\f";
             if (t == (int)WdBreakType.wdSectionBreakNextPage || t == (int)WdBreakType.wdSectionBreakContinuous)
                 story.Doc.AddSectionBreak(start);
             Collapse(WdCollapseDirection.wdCollapseEnd);
@@ -160,10 +160,7 @@ namespace Microsoft.Office.Interop.Word
                 if (end < story.Length - 1) story.Delete(start, start + 1);
                 return 1;
             }
-            int e = end;
-            if (e == story.Length && start > 0) { }
-            // Deleting a whole table's span removes the table.
-            story.Delete(start, e);
+            story.Delete(start, end);
             story.Doc.SyncBoundControls(story, start, start);
             return 1;
         }

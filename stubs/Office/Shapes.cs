@@ -229,7 +229,6 @@ namespace Microsoft.Office.Interop.Word
     {
         internal readonly Story story;
         internal readonly Range result;
-        internal Range code;
         private string codeText;
         internal Field(Story story, int s, int e, string codeText)
         {

@@ -11,7 +11,7 @@ namespace Microsoft.Office.Interop.Word
     {
         private readonly Story story;
         internal readonly List<Table> List;
-        internal Tables(Story story, int s, int e, bool topLevel = false)
+        internal Tables(Story story, int s, int e)
         {
             this.story = story;
             List = story.Tables.Where(t => t.range.End > s && t.range.Start < e || (s == e && s >= t.range.Start && s < t.range.End))

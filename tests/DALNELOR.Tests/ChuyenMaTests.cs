@@ -9,13 +9,16 @@ namespace DALNELOR.Tests
         [Fact]
         public void ChuyenMaToanVanBanSangUnicode()
         {
-            // "Cëng hoµ x· hëi" in TCVN3, "Vieät Nam" in VNI, and a paragraph already in Unicode.
-            var a = new AddIn("C\u00ebng ho\u00b5 x\u00b7 h\u00ebi", "Vie\u00e4t Nam", "Đã là Unicode");
+            // The same sentence as a .VnTime document stores it in TCVN3 (\u00ad is "ư") and as a
+            // VNI-Times document stores it, then a paragraph already in Unicode.
+            const string unicode = "Cộng hòa xã hội chủ nghĩa Việt Nam: Sở Tư pháp đề nghị đơn vị báo cáo công tác.";
+            var a = new AddIn("Céng hßa x· héi chñ nghÜa ViÖt Nam: Së T\u00ad ph¸p ®Ò nghÞ ®¬n vÞ b¸o c¸o c«ng t¸c.",
+                "Coäng hoøa xaõ hoäi chuû nghóa Vieät Nam: Sôû Tö phaùp ñeà nghò ñôn vò baùo caùo coâng taùc.", "Đã là Unicode");
             a.Doc.Paragraphs[1].Range.Font.Name = ".VnTime";
             a.Doc.Paragraphs[2].Range.Font.Name = "VNI-Times";
             var msgs = a.Click("btnChuyenMa");
             var paras = a.Doc.Paragraphs.Cast<Word.Paragraph>().Select(p => p.Range.Text.TrimEnd('\r')).ToList();
-            Assert.Equal(new[] { "Cộng hoà xã hội", "Việt Nam", "Đã là Unicode" }, paras);
+            Assert.Equal(new[] { unicode, unicode, "Đã là Unicode" }, paras);
             Assert.Equal("Times New Roman", a.Doc.Paragraphs[1].Range.Font.Name);
             Assert.Single(msgs);
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Word;
@@ -23,20 +22,24 @@ namespace DALNELOR.TheThucVanBan
             {'¸', 'á'}, {'µ', 'à'}, {'¶', 'ả'}, {'·', 'ã'}, {'¹', 'ạ'},
             {'¨', 'ă'}, {'¾', 'ắ'}, {'»', 'ằ'}, {'¼', 'ẳ'}, {'½', 'ẵ'}, {'Æ', 'ặ'},
             {'©', 'â'}, {'Ê', 'ấ'}, {'Ç', 'ầ'}, {'È', 'ẩ'}, {'É', 'ẫ'}, {'Ë', 'ậ'},
+            {'¡', 'Ă'}, {'¢', 'Â'},
             // Nhóm e
             {'Ð', 'é'}, {'Ì', 'è'}, {'Î', 'ẻ'}, {'Ï', 'ẽ'}, {'Ñ', 'ẹ'},
-            {'ª', 'ê'}, {'Ö', 'ế'}, {'Ò', 'ề'}, {'Ó', 'ể'}, {'Ô', 'ễ'}, {'×', 'ệ'},
+            {'ª', 'ê'}, {'Õ', 'ế'}, {'Ò', 'ề'}, {'Ó', 'ể'}, {'Ô', 'ễ'}, {'Ö', 'ệ'},
+            {'£', 'Ê'},
             // Nhóm i
-            {'Ý', 'í'}, {'Ø', 'ì'}, {'Ü', 'ỉ'}, {'Þ', 'ĩ'}, {'ß', 'ị'},
+            {'Ý', 'í'}, {'×', 'ì'}, {'Ø', 'ỉ'}, {'Ü', 'ĩ'}, {'Þ', 'ị'},
             // Nhóm o
-            {'ã', 'ó'}, {'á', 'ò'}, {'â', 'ỏ'}, {'ä', 'õ'}, {'å', 'ọ'},
-            {'«', 'ô'}, {'ê', 'ố'}, {'æ', 'ồ'}, {'ç', 'ổ'}, {'è', 'ỗ'}, {'ë', 'ộ'},
-            {'¬', 'ơ'}, {'ñ', 'ớ'}, {'î', 'ờ'}, {'ï', 'ở'}, {'ð', 'ỡ'}, {'ò', 'ợ'},
+            {'ã', 'ó'}, {'ß', 'ò'}, {'á', 'ỏ'}, {'â', 'õ'}, {'ä', 'ọ'},
+            {'«', 'ô'}, {'è', 'ố'}, {'å', 'ồ'}, {'æ', 'ổ'}, {'ç', 'ỗ'}, {'é', 'ộ'},
+            {'¬', 'ơ'}, {'í', 'ớ'}, {'ê', 'ờ'}, {'ë', 'ở'}, {'ì', 'ỡ'}, {'î', 'ợ'},
+            {'¤', 'Ô'}, {'¥', 'Ơ'},
             // Nhóm u
-            {'÷', 'ú'}, {'ó', 'ù'}, {'ô', 'ủ'}, {'ö', 'ũ'}, {'ø', 'ụ'},
-            {'\u00AD', 'ư'}, {'ý', 'ứ'}, {'ù', 'ừ'}, {'ú', 'ử'}, {'û', 'ữ'}, {'þ', 'ự'},
+            {'ó', 'ú'}, {'ï', 'ù'}, {'ñ', 'ủ'}, {'ò', 'ũ'}, {'ô', 'ụ'},
+            {'\u00AD', 'ư'}, {'ø', 'ứ'}, {'õ', 'ừ'}, {'ö', 'ử'}, {'÷', 'ữ'}, {'ù', 'ự'},
+            {'¦', 'Ư'},
             // Nhóm y
-            {'ü', 'ỵ'},
+            {'ý', 'ý'}, {'ú', 'ỳ'}, {'û', 'ỷ'}, {'ü', 'ỹ'}, {'þ', 'ỵ'},
             // Nhóm d/đ
             {'®', 'đ'}, {'§', 'Đ'}
         };
@@ -44,44 +47,44 @@ namespace DALNELOR.TheThucVanBan
         // Bảng ánh xạ từ mã VNI chuẩn sang Unicode
         private static readonly Dictionary<string, string> VniToUnicodeMap = new Dictionary<string, string>
         {
-            {"a1", "á"}, {"a2", "à"}, {"a3", "ả"}, {"a4", "ã"}, {"a5", "ạ"},
-            {"a8", "ă"}, {"aé", "ắ"}, {"aè", "ằ"}, {"aú", "ẳ"}, {"aï", "ẵ"}, {"aë", "ặ"},
+            {"aù", "á"}, {"aø", "à"}, {"aû", "ả"}, {"aõ", "ã"}, {"aï", "ạ"},
+            {"aê", "ă"}, {"aé", "ắ"}, {"aè", "ằ"}, {"aú", "ẳ"}, {"aü", "ẵ"}, {"aë", "ặ"},
             {"aâ", "â"}, {"aá", "ấ"}, {"aà", "ầ"}, {"aå", "ẩ"}, {"aã", "ẫ"}, {"aä", "ậ"},
             
-            {"e1", "é"}, {"e2", "è"}, {"e3", "ẻ"}, {"e4", "ẽ"}, {"e5", "ẹ"},
+            {"eù", "é"}, {"eø", "è"}, {"eû", "ẻ"}, {"eõ", "ẽ"}, {"eï", "ẹ"},
             {"eâ", "ê"}, {"eá", "ế"}, {"eà", "ề"}, {"eå", "ể"}, {"eã", "ễ"}, {"eä", "ệ"},
 
-            {"i1", "í"}, {"i2", "ì"}, {"i3", "ỉ"}, {"i4", "ĩ"}, {"i5", "ị"},
+            {"í", "í"}, {"ì", "ì"}, {"æ", "ỉ"}, {"ó", "ĩ"}, {"ò", "ị"},
 
-            {"o1", "ó"}, {"o2", "ò"}, {"o3", "ỏ"}, {"o4", "õ"}, {"o5", "ọ"},
+            {"où", "ó"}, {"oø", "ò"}, {"oû", "ỏ"}, {"oõ", "õ"}, {"oï", "ọ"},
             {"oâ", "ô"}, {"oá", "ố"}, {"oà", "ồ"}, {"oå", "ổ"}, {"oã", "ỗ"}, {"oä", "ộ"},
             {"ô", "ơ"}, {"ôù", "ớ"}, {"ôø", "ờ"}, {"ôû", "ở"}, {"ôõ", "ỡ"}, {"ôï", "ợ"},
 
-            {"u1", "ú"}, {"u2", "ù"}, {"u3", "ủ"}, {"u4", "ũ"}, {"u5", "ụ"},
+            {"uù", "ú"}, {"uø", "ù"}, {"uû", "ủ"}, {"uõ", "ũ"}, {"uï", "ụ"},
             {"ö", "ư"}, {"öù", "ứ"}, {"öø", "ừ"}, {"öû", "ử"}, {"öõ", "ữ"}, {"öï", "ự"},
 
-            {"y1", "ý"}, {"y2", "ỳ"}, {"y3", "ỷ"}, {"y4", "ỹ"}, {"y5", "ỵ"},
+            {"yù", "ý"}, {"yø", "ỳ"}, {"yû", "ỷ"}, {"yõ", "ỹ"}, {"î", "ỵ"},
 
-            {"d1", "đ"}, {"D1", "Đ"},
+            {"ñ", "đ"}, {"Ñ", "Đ"},
 
             // Chữ hoa
-            {"A1", "Á"}, {"A2", "À"}, {"A3", "Ả"}, {"A4", "Ã"}, {"A5", "Ạ"},
-            {"A8", "Ă"}, {"AÉ", "Ắ"}, {"AÈ", "Ằ"}, {"AÚ", "Ẳ"}, {"AÏ", "Ẵ"}, {"AË", "Ặ"},
+            {"AÙ", "Á"}, {"AØ", "À"}, {"AÛ", "Ả"}, {"AÕ", "Ã"}, {"AÏ", "Ạ"},
+            {"AÊ", "Ă"}, {"AÉ", "Ắ"}, {"AÈ", "Ằ"}, {"AÚ", "Ẳ"}, {"AÜ", "Ẵ"}, {"AË", "Ặ"},
             {"AÂ", "Â"}, {"AÁ", "Ấ"}, {"AÀ", "Ầ"}, {"AÅ", "Ẩ"}, {"AÃ", "Ẫ"}, {"AÄ", "Ậ"},
 
-            {"E1", "É"}, {"E2", "È"}, {"E3", "Ẻ"}, {"E4", "Ẽ"}, {"E5", "Ẹ"},
+            {"EÙ", "É"}, {"EØ", "È"}, {"EÛ", "Ẻ"}, {"EÕ", "Ẽ"}, {"EÏ", "Ẹ"},
             {"EÂ", "Ê"}, {"EÁ", "Ế"}, {"EÀ", "Ề"}, {"EÅ", "Ể"}, {"EÃ", "Ễ"}, {"EÄ", "Ệ"},
 
-            {"I1", "Í"}, {"I2", "Ì"}, {"I3", "Ỉ"}, {"I4", "Ĩ"}, {"I5", "Ị"},
+            {"Í", "Í"}, {"Ì", "Ì"}, {"Æ", "Ỉ"}, {"Ó", "Ĩ"}, {"Ò", "Ị"},
 
-            {"O1", "Ó"}, {"O2", "Ò"}, {"O3", "Ỏ"}, {"O4", "Õ"}, {"O5", "Ọ"},
+            {"OÙ", "Ó"}, {"OØ", "Ò"}, {"OÛ", "Ỏ"}, {"OÕ", "Õ"}, {"OÏ", "Ọ"},
             {"OÂ", "Ô"}, {"OÁ", "Ố"}, {"OÀ", "Ồ"}, {"OÅ", "Ổ"}, {"OÃ", "Ỗ"}, {"OÄ", "Ộ"},
             {"Ô", "Ơ"}, {"ÔÙ", "Ớ"}, {"ÔØ", "Ờ"}, {"ÔÛ", "Ở"}, {"ÔÕ", "Ỡ"}, {"ÔÏ", "Ợ"},
 
-            {"U1", "Ú"}, {"U2", "Ù"}, {"U3", "Ủ"}, {"U4", "Ũ"}, {"U5", "Ụ"},
+            {"UÙ", "Ú"}, {"UØ", "Ù"}, {"UÛ", "Ủ"}, {"UÕ", "Ũ"}, {"UÏ", "Ụ"},
             {"Ö", "Ư"}, {"ÖÙ", "Ứ"}, {"ÖØ", "Ừ"}, {"ÖÛ", "Ử"}, {"ÖÕ", "Ữ"}, {"ÖÏ", "Ự"},
 
-            {"Y1", "Ý"}, {"Y2", "Ỳ"}, {"Y3", "Ỷ"}, {"Y4", "Ỹ"}, {"Y5", "Ỵ"}
+            {"YÙ", "Ý"}, {"YØ", "Ỳ"}, {"YÛ", "Ỷ"}, {"YÕ", "Ỹ"}, {"Î", "Ỵ"}
         };
 
         /// <summary>
@@ -113,27 +116,34 @@ namespace DALNELOR.TheThucVanBan
         }
 
         /// <summary>
-        /// Replaces VNI sequences of one or two characters across the whole string, one key at a
-        /// time. Each pass runs on the output of the previous passes.
+        /// Reads the input once, left to right, and at each position takes the longest VNI key
+        /// that matches there (keys are one or two characters long). No output letter is read
+        /// again, so "oâ" gives "ô" and is not then turned into "ơ" by the key "ô".
         /// </summary>
         public static string ConvertVniToUnicode(string input)
         {
             if (string.IsNullOrEmpty(input)) return input;
 
-            string result = input;
-            // Longer keys go first. Otherwise the single-character key "ô" would turn the first
-            // half of "ôù" into "ơ" and leave "ù" behind, instead of producing "ớ". The order
-            // among keys of the same length is the dictionary's enumeration order.
-            foreach (var pair in VniToUnicodeMap.OrderByDescending(p => p.Key.Length))
+            StringBuilder sb = new StringBuilder(input.Length);
+            int i = 0;
+            while (i < input.Length)
             {
-                // Contains and Replace compare ordinally, so case matters: "a1" and "A1" are
-                // separate keys. The check skips building a new string when the key is absent.
-                if (result.Contains(pair.Key))
+                // Keys compare ordinally, so case matters: "aù" and "AÙ" are separate keys.
+                int len = Math.Min(2, input.Length - i);
+                string value = null;
+                while (len > 0 && !VniToUnicodeMap.TryGetValue(input.Substring(i, len), out value)) len--;
+                if (len == 0)
                 {
-                    result = result.Replace(pair.Key, pair.Value);
+                    sb.Append(input[i]);
+                    i++;
+                }
+                else
+                {
+                    sb.Append(value);
+                    i += len;
                 }
             }
-            return result.Normalize(NormalizationForm.FormC);
+            return sb.ToString().Normalize(NormalizationForm.FormC);
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace Microsoft.Office.Interop.Word
         public Documents Documents { get; private set; }
         public Document ActiveDocument { get { if (active == null) throw new System.Runtime.InteropServices.COMException("This command is not available because no document is open."); return active; } }
         public Selection Selection { get { if (active == null) return null; if (selection == null || selection.story.Doc != active) selection = new Selection(active.MainStory, 0, 0); return selection; } }
-        internal void Activate(Document d) { active = d; selection = null; }
+        internal void Activate(Document d) { if (d != active) { active = d; selection = null; } }
         public Window ActiveWindow { get { return ActiveDocument.ActiveWindow; } }
         public bool ScreenUpdating { get; set; } = true;
         public bool Visible { get; set; } = true;

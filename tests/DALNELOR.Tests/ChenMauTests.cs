@@ -22,6 +22,12 @@ namespace DALNELOR.Tests
             a.Doc.Range(a.Doc.Content.End - 1, a.Doc.Content.End - 1).Select();
         }
 
+        /// <summary>Puts the cursor after the first paragraph, at the start of the second.</summary>
+        private static void SauDoanDau(AddIn a)
+        {
+            a.Doc.Range(a.Doc.Paragraphs[2].Range.Start, a.Doc.Paragraphs[2].Range.Start).Select();
+        }
+
         private static List<string> DuongKe(Word.Document d)
         {
             return CheckerEngine.CheckDocument(d, true, 0).Select(e => e.Code).Where(c => c.StartsWith("CQ04") || c.StartsWith("QH07")).ToList();
@@ -37,9 +43,11 @@ namespace DALNELOR.Tests
             int level = 0;
             foreach (var kv in levels)
             {
-                var a = new AddIn("Nội dung văn bản.");
+                var a = new AddIn("Mở đầu.", "Nội dung văn bản.");
+                SauDoanDau(a);
                 a.Click(kv.Key, (++level).ToString());
                 Assert.Equal(1, a.Doc.Tables.Count);
+                Assert.Equal("Mở đầu.\r".Length, a.Doc.Tables[1].Range.Start);
                 string t = a.Doc.Tables[1].Range.Text;
                 Assert.Contains(kv.Value, t);
                 Assert.Contains("CỘNG HÒA XÃ HỘI CHỦ NGHĨA VIỆT NAM", t);
@@ -107,16 +115,18 @@ namespace DALNELOR.Tests
         [Fact]
         public void ChenNoiNhanChuKyVaMauDaLuu()
         {
-            var a = new AddIn("Nội dung văn bản./.");
-            CuoiVanBan(a);
+            var a = new AddIn("Nội dung văn bản./.", "Phần sau.");
+            SauDoanDau(a);
             a.Click("btnNoiNhanChuKy");
             Assert.Equal(1, a.Doc.Tables.Count);
             Assert.Contains("Nơi nhận:", a.Doc.Tables[1].Range.Text);
+            Assert.Equal("Nội dung văn bản./.\r".Length, a.Doc.Tables[1].Range.Start);
 
-            var b = new AddIn("Nội dung văn bản./.");
-            CuoiVanBan(b);
+            var b = new AddIn("Nội dung văn bản./.", "Phần sau.");
+            SauDoanDau(b);
             b.Click("btnNoiNhanChuKyCaNhan");
             Assert.Contains(UserConfig.CustomSignerName_ND30, b.Doc.Tables[1].Range.Text);
+            Assert.Equal("Nội dung văn bản./.\r".Length, b.Doc.Tables[1].Range.Start);
 
             var signer = UserPresets.Data.signers_list[0];
             var c = new AddIn("Nội dung văn bản./.");

@@ -1815,7 +1815,7 @@ namespace App.Formatting
                 float memoSize = memo != null && memo.b() > 0 ? memo.b() : 14f;
                 float memoLastSize = memo != null && memo.d() > 0 ? memo.d() : 14f;
                 var selection = app.Selection;
-                if (selection != null && selection.Range != null && selection.Range.Information != null && selection.Range.Information[WdInformation.wdWithInTable] != null && (bool)selection.Range.Information[WdInformation.wdWithInTable])
+                if (selection != null && selection.Range != null && selection.Range.Information[WdInformation.wdWithInTable] != null && (bool)selection.Range.Information[WdInformation.wdWithInTable])
                 {
                     var table = selection.Range.Tables[1]; Cell targetCell = null;
                     // In a table with two or more columns, the second column of the cursor's row

@@ -73,7 +73,7 @@ namespace App.Formatting
         /// Makes two passes. The first inserts a next-page section break before every paragraph
         /// that starts with either keyword, unless the paragraph already starts its section. The
         /// second gives each section a centred PAGE field in its primary header, and restarts
-        /// numbering at 1 in the first section and in every later section whose text contains a
+        /// numbering at 1 in the first section and in every later section whose text starts with a
         /// keyword.
         /// </summary>
         public static void SetupSectionHeaders(Document document, Microsoft.Office.Interop.Word.Application application)
@@ -141,10 +141,10 @@ namespace App.Formatting
                                 {
                                     sectionText = Localization.StringResources.A();
                                 }
-                                // The test is "contains", not "starts with", so a later section
-                                // that only mentions a keyword in its body also gets restarted
-                                // numbering.
-                                if ((sectionText.IndexOf(Localization.StringResources.GetString666(), StringComparison.OrdinalIgnoreCase) >= 0) || (sectionText.IndexOf(Localization.StringResources.aGJ(), StringComparison.OrdinalIgnoreCase) >= 0))
+                                // The test is "starts with", so a later section that only
+                                // mentions a keyword in its body keeps continuous numbering.
+                                sectionText = sectionText.TrimStart();
+                                if (sectionText.StartsWith(Localization.StringResources.GetString666(), StringComparison.OrdinalIgnoreCase) || sectionText.StartsWith(Localization.StringResources.aGJ(), StringComparison.OrdinalIgnoreCase))
                                 {
                                     startsNewPart = true;
                                     restartedSections++;
@@ -1186,9 +1186,9 @@ namespace App.Formatting
                                     try
                                     {
                                         Microsoft.Office.Interop.Word.Range range = paragraph.Range.Duplicate;
-                                        // The bold range starts at the paragraph start and is as
-                                        // long as the match. This lands on the match only when the
-                                        // match begins at the start of the paragraph.
+                                        // The bold range starts at the match's offset within the
+                                        // paragraph and is as long as the match.
+                                        range.Start = range.Start + match.Index;
                                         range.End = range.Start + match.Length;
                                         range.Font.Bold = 1;
                                     }

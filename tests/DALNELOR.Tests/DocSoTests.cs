@@ -33,6 +33,21 @@ namespace DALNELOR.Tests
             // The cursor is left just after the closing parenthesis of the last insert.
             Assert.Equal(expected.IndexOf(" m2."), a.App.Selection.Start);
             Assert.Empty(msgs);
+
+            // A number that cannot be read shows the error, and Insert leaves the document alone.
+            var b = new AddIn("Giá trị abc đồng.");
+            b.Doc.Range(8, 11).Select();
+            msgs = b.Click("btnDocSoTien", onForm: f =>
+            {
+                if (!(f is FormDocSo)) return false;
+                outputs = Ui.All<TextBox>(f).Single(t => t.ReadOnly).Text;
+                // Bấm sau khi lượt hẹn giờ kết thúc, để hộp thông báo của nút còn được trả lời.
+                f.BeginInvoke((System.Action)(() => { Ui.All<Button>(f).Single(x => x.Text.Contains("Chèn")).PerformClick(); f.Close(); }));
+                return true;
+            });
+            Assert.Equal("Số tiền không hợp lệ hoặc quá lớn!", outputs);
+            Assert.Equal(new[] { "Chưa có kết quả đọc số để chèn!" }, msgs);
+            Assert.Equal("Giá trị abc đồng.\r", b.Text);
         }
     }
 }

@@ -11,6 +11,7 @@ namespace App.Formatting
         private RadioButton integerRadioButton, decimalRadioButton;
         private Button insertButton, copyButton, cancelButton;
         private Microsoft.Office.Interop.Word.Application wordApplication;
+        private bool hasValidResult;
 
         /// <summary>
         /// Builds the controls before anything else, because the mode and text assignments below
@@ -73,6 +74,7 @@ namespace App.Formatting
         private void UpdateConversion()
         {
             // The input is trimmed so that surrounding spaces do not make parsing fail.
+            hasValidResult = false;
             string input = inputTextBox.Text != null ? inputTextBox.Text.Trim() : Localization.StringResources.A();
             if (string.IsNullOrEmpty(input)) { outputTextBox.Text = Localization.StringResources.A(); return; }
             try
@@ -86,7 +88,7 @@ namespace App.Formatting
                     // and show the status text instead of wrapping.
                     cleaned = cleaned.Replace(Localization.StringResources.GetString456(), Localization.StringResources.A()).Replace(Localization.StringResources.aGC(), Localization.StringResources.A());
                     long integerValue;
-                    if (long.TryParse(cleaned, out integerValue)) outputTextBox.Text = DocumentFormatter2.SpellOutInteger(integerValue);
+                    if (long.TryParse(cleaned, out integerValue)) { outputTextBox.Text = DocumentFormatter2.SpellOutInteger(integerValue); hasValidResult = true; }
                     else outputTextBox.Text = Localization.StringResources.aIb();
                 }
                 else
@@ -97,7 +99,7 @@ namespace App.Formatting
                     double decimalValue;
                     // NumberStyles.Any also accepts signs, thousands separators, exponents and
                     // currency symbols, so input such as "1e3" is read as 1000.
-                    if (double.TryParse(cleaned, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out decimalValue)) outputTextBox.Text = DocumentFormatter2.SpellOutDecimal(decimalValue);
+                    if (double.TryParse(cleaned, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out decimalValue)) { outputTextBox.Text = DocumentFormatter2.SpellOutDecimal(decimalValue); hasValidResult = true; }
                     else outputTextBox.Text = Localization.StringResources.aIC();
                 }
             }
@@ -105,12 +107,12 @@ namespace App.Formatting
         }
 
         /// <summary>
-        /// Inserts whatever the output box currently holds, wrapped in the aId format.
+        /// Inserts the spelled-out number from the output box, wrapped in the aId format.
         /// </summary>
         private void InsertIntoDocument()
         {
             string result = outputTextBox.Text;
-            if (string.IsNullOrEmpty(result)) { MessageBox.Show(Localization.StringResources.aID(), Localization.StringResources.GetString741(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
+            if (!hasValidResult || string.IsNullOrEmpty(result)) { MessageBox.Show(Localization.StringResources.aID(), Localization.StringResources.GetString741(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation); return; }
             try
             {
                 // The cast to _Application avoids the interop ambiguity between same-named members

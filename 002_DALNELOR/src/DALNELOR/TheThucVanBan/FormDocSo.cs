@@ -22,6 +22,7 @@ namespace DALNELOR.TheThucVanBan
         private Button btnCopy;
         private Button btnClose;
         private Microsoft.Office.Interop.Word.Application _wordApp;
+        private bool _hasResult;
 
         public FormDocSo(Microsoft.Office.Interop.Word.Application app, string initialText = "", bool isDienTich = false)
         {
@@ -146,6 +147,7 @@ namespace DALNELOR.TheThucVanBan
 
         private void UpdateResult()
         {
+            _hasResult = false;
             string raw = txtInput.Text != null ? txtInput.Text.Trim() : "";
             if (string.IsNullOrEmpty(raw))
             {
@@ -167,6 +169,7 @@ namespace DALNELOR.TheThucVanBan
                     if (long.TryParse(cleanStr, out val))
                     {
                         txtOutput.Text = DocUtilities.DocSoTienRaChu(val);
+                        _hasResult = true;
                     }
                     else
                     {
@@ -182,6 +185,7 @@ namespace DALNELOR.TheThucVanBan
                     if (double.TryParse(cleanStr, NumberStyles.Any, CultureInfo.InvariantCulture, out val))
                     {
                         txtOutput.Text = DocUtilities.DocDienTichRaChu(val);
+                        _hasResult = true;
                     }
                     else
                     {
@@ -198,7 +202,7 @@ namespace DALNELOR.TheThucVanBan
         private void InsertToWord()
         {
             string textToInsert = txtOutput.Text;
-            if (string.IsNullOrEmpty(textToInsert))
+            if (!_hasResult || string.IsNullOrEmpty(textToInsert))
             {
                 MessageBox.Show("Chưa có kết quả đọc số để chèn!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;

@@ -89,7 +89,7 @@ namespace Microsoft.Office.Interop.Word
         public Shading Shading { get { return new Shading(); } }
         public Comments Comments { get { return story.Doc.Comments; } }
         public HeaderFooter HeaderFooter { get { return story.Owner; } }
-        public object Style { get { return story.ParaAt(start).StyleName; } set { var n = value is Style ? ((Style)value).NameLocal : Convert.ToString(value); story.SetParaFormat(start, end, p => p.StyleName = n); } }
+        public object Style { get { return new Style { NameLocal = story.ParaAt(start).StyleName }; } set { var n = value is Style ? ((Style)value).NameLocal : Convert.ToString(value); story.SetParaFormat(start, end, p => p.StyleName = n); } }
 
         public WdParagraphAlignment Alignment { get { return ParagraphFormat.Alignment; } set { ParagraphFormat.Alignment = value; } }
         public int Bold { get { return Font.Bold; } set { Font.Bold = value; } }

@@ -20,6 +20,7 @@ namespace DALNELOR.Tests
                 {
                     setUp(f);
                     Ui.All<Button>(f).Single(b => b.Text.StartsWith("Áp dụng")).PerformClick();
+                    if (f.Visible) f.Close();
                 }));
                 return true;
             });
@@ -49,6 +50,20 @@ namespace DALNELOR.Tests
             });
             // Đoạn không đậm, đoạn rỗng và đoạn chứa "Footer" bị bỏ qua mà không làm nhảy số.
             Assert.Equal(new[] { "I. Mở đầu", "Thường", "", "II. Kết luận", "Footer trang", "III. Kiến nghị", "Hết" }, paras);
+        }
+
+        [Fact]
+        public void RiengHeadingVaGiuDinhDangTrongDoan()
+        {
+            var a = new AddIn("Tiêu đề", "  Thứ nhất quan trọng", "Thường", "Hết");
+            Func<Word.Range> nghieng = () => { var r = a.Doc.Paragraphs[2].Range; int i = r.Start + r.Text.IndexOf("quan trọng"); return a.Doc.Range(i, i + 10); };
+            nghieng().Font.Italic = 1;
+            a.Doc.Paragraphs[2].Style = "Heading 1";
+            var paras = DanhSo(a, 2, 3, f => Ui.All<CheckBox>(f).Single(c => c.Text == "Riêng cấp Heading (Outline)").Checked = true);
+            // Chỉ đoạn kiểu Heading được đánh số; chữ nghiêng trong đoạn vẫn giữ.
+            Assert.Equal(new[] { "Tiêu đề", "Câu1. Thứ nhất quan trọng", "Thường", "Hết" }, paras);
+            Assert.Equal(-1, nghieng().Font.Italic);
+            Assert.Equal(0, a.Doc.Paragraphs[2].Range.Characters[1].Font.Italic);
         }
     }
 }

@@ -331,7 +331,7 @@ namespace App.Formatting
                         {
                             // Matches both English heading style names and Vietnamese "tiêu đề"
                             // names, ignoring case.
-                            string sName = (pObj.Style != null) ? pObj.Style.ToString() : "";
+                            string sName = (pObj.Style != null) ? ((Microsoft.Office.Interop.Word.Style)pObj.Style).NameLocal : "";
                             if (!sName.ToLower().Contains("heading") && !sName.ToLower().Contains("tiêu đề"))
                                 continue;
                         }
@@ -343,12 +343,17 @@ namespace App.Formatting
                         string header = p + GetFormattedNumber(s, tIdx) + suf;
                         
                         // Ghép với văn bản (TrimStart để không dính dấu cách/tab từ câu cũ của Word)
-                        string finalTxt = header + cleaned.TrimStart();
+                        int lead = oldTxt.Length - cleaned.TrimStart().Length;
 
-                        // Writing Range.Text replaces the whole paragraph, including its closing
-                        // mark, with finalTxt. finalTxt still ends in the old "\r", so the
-                        // paragraph break survives.
-                        pObj.Range.Text = finalTxt;
+                        // Only the leading whitespace is deleted and the header is inserted before
+                        // the remaining content, so character formatting, fields and pictures stay.
+                        if (lead > 0)
+                        {
+                            Microsoft.Office.Interop.Word.Range leadRange = pObj.Range;
+                            leadRange.SetRange(leadRange.Start, leadRange.Start + lead);
+                            leadRange.Delete();
+                        }
+                        pObj.Range.InsertBefore(header);
 
                         s++;
                         count++;

@@ -1169,6 +1169,7 @@ namespace App.Formatting
             if (!ValidateMargins(top, bottom, left, right, out errMsg))
                 return false;
 
+            EnsureLoaded();
             // This runs only after validation passes, so an invalid margin never reaches the
             // registry or memory.
             try
@@ -1226,6 +1227,7 @@ namespace App.Formatting
         public static void ValidateAndSaveMargins()
         {
             string errMsg;
+            EnsureLoaded();
             TrySaveMargins(topMargin, bottomMargin, leftMargin, rightMargin, showHeaderFooter, out errMsg);
         }
 

@@ -226,7 +226,7 @@ namespace App.Formatting
                         {
                             report = "Schedule";
                         }
-                        else if (cleaned.IndexOf("ANNOUCNMENT", StringComparison.OrdinalIgnoreCase) >= 0 || cleaned.IndexOf("ANNUouncement", StringComparison.OrdinalIgnoreCase) >= 0
+                        else if (cleaned.IndexOf("ANNOUNCEMENT", StringComparison.OrdinalIgnoreCase) >= 0 || cleaned.IndexOf("Announcement", StringComparison.OrdinalIgnoreCase) >= 0
                         || cleaned.IndexOf("公示", StringComparison.OrdinalIgnoreCase) >= 0 ||  cleaned.IndexOf("公告", StringComparison.OrdinalIgnoreCase) >= 0
                         || cleaned.IndexOf("声明", StringComparison.OrdinalIgnoreCase) >= 0 || cleaned.IndexOf("通知", StringComparison.OrdinalIgnoreCase) >= 0)
                         {

@@ -81,6 +81,7 @@ namespace App.Formatting
         private Button closeButton;
 
         private List<AnswerEntry> answers = new List<AnswerEntry>();
+        private bool answersLoaded;
 
         /// <summary>
         /// Any exception while building or loading is shown with its message and stack trace. The
@@ -635,6 +636,7 @@ namespace App.Formatting
                 // The list is replaced in memory only. The store is written when the user presses
                 // Save. Closing without saving keeps the stored answers.
                 answers = AnswerStore.Defaults();
+                answersLoaded = true;
                 RefreshAnswers();
             }
         }
@@ -1696,12 +1698,13 @@ namespace App.Formatting
             offset22Input.Value = (decimal)PageSettings.ColumnOffset22();
             offset23Input.Value = (decimal)PageSettings.ColumnOffset23();
 
-            // A failure to load the answers is ignored, so the list keeps its previous contents
-            // (empty on first load) and the tab still opens. This comes after all settings fields
-            // so that a bad answer store cannot stop them from loading.
+            // A failure to load the answers leaves the list with its previous contents (empty on
+            // first load), the tab still opens, and Save leaves the stored answers untouched. This
+            // comes after all settings fields so that a bad answer store cannot stop them from loading.
             try
             {
                 answers = AnswerStore.Load();
+                answersLoaded = true;
                 RefreshAnswers();
             }
             catch { }
@@ -1828,8 +1831,11 @@ namespace App.Formatting
                 // OK result still follow even if the answers were not saved.
                 try
                 {
-                    AnswerStore.Store(answers);
-                    AnswerStore.Save();
+                    if (answersLoaded)
+                    {
+                        AnswerStore.Store(answers);
+                        AnswerStore.Save();
+                    }
                 }
                 catch { }
 
@@ -1939,6 +1945,7 @@ namespace App.Formatting
                 try
                 {
                     answers = AnswerStore.Defaults();
+                    answersLoaded = true;
                     AnswerStore.Store(answers);
                     AnswerStore.Save();
                     RefreshAnswers();

@@ -775,7 +775,7 @@ namespace App.Formatting
                         Word.Paragraph para = document.Paragraphs[i];
                         // Only paragraphs wholly between the heading end and the table start are
                         // candidates; the heading and the table are never touched.
-                        if (para.Range.Start > heading.Range.End && para.Range.End <= table.Range.Start)
+                        if (para.Range.Start >= heading.Range.End && para.Range.End <= table.Range.Start)
                         {
                             string rawText = (para.Range.Text ?? StringResources.GetDefaultString()).Replace(StringResources.GetStripString1(), StringResources.GetDefaultString())
                                 .Replace(StringResources.GetStripString2(), StringResources.GetDefaultString())

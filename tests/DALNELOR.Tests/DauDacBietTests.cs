@@ -41,6 +41,11 @@ namespace DALNELOR.Tests
                 Word.Shape s = a.Doc.Shapes[i + 1];
                 Assert.Equal(m.Width * 2.83465f, s.Width, 2);
                 Assert.Equal(new[] { x, y }, new[] { s.Left, s.Top });
+                // Neo tại đoạn có con trỏ, tọa độ tính theo trang.
+                Word.Range cursorPara = a.Doc.Paragraphs[2].Range;
+                Assert.InRange(s.Anchor.Start, cursorPara.Start, cursorPara.End - 1);
+                Assert.Equal(Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage, s.RelativeHorizontalPosition);
+                Assert.Equal(Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage, s.RelativeVerticalPosition);
                 Assert.Equal(m.Line, s.Line.ForeColor.RGB);
                 Assert.Equal(Word.WdWrapType.wdWrapSquare, s.WrapFormat.Type);
                 Assert.Equal(0f, s.TextFrame.MarginLeft);

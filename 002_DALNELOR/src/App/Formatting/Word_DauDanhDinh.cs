@@ -344,11 +344,16 @@ using Microsoft.Office.Interop.Word;
                     float height = 8.5f * 2.83465f; 
 
                     Microsoft.Office.Interop.Word.Shapes shapes = doc.Shapes;
-                    // The shape is anchored in the document's main shapes collection at
-                    // page-relative coordinates, so it does not move with the text at the cursor.
+                    // The shape is anchored at the cursor's paragraph and placed at page-relative
+                    // coordinates on that page.
+                    object anchor = selection.Range;
                     Microsoft.Office.Interop.Word.Shape shape = shapes.AddShape(
                         (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
-                        left, top, width, height);
+                        left, top, width, height, ref anchor);
+                    shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                    shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                    shape.Left = left;
+                    shape.Top = top;
 
                     shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare; 
                     // Solid() is called before the colour is set, so the white fill is opaque and
@@ -411,9 +416,14 @@ using Microsoft.Office.Interop.Word;
                     float height = 8.5f * 2.83465f;
 
                     Microsoft.Office.Interop.Word.Shapes shapes = doc.Shapes;
+                    object anchor = selection.Range;
                     Microsoft.Office.Interop.Word.Shape shape = shapes.AddShape(
                         (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
-                        left, top, width, height);
+                        left, top, width, height, ref anchor);
+                    shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                    shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                    shape.Left = left;
+                    shape.Top = top;
 
                     shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
                     shape.Fill.Solid();
@@ -466,9 +476,14 @@ using Microsoft.Office.Interop.Word;
                     float height = 8.5f * 2.83465f;
 
                     Microsoft.Office.Interop.Word.Shapes shapes = doc.Shapes;
+                    object anchor = selection.Range;
                     Microsoft.Office.Interop.Word.Shape shape = shapes.AddShape(
                         (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
-                        left, top, width, height);
+                        left, top, width, height, ref anchor);
+                    shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                    shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                    shape.Left = left;
+                    shape.Top = top;
 
                     shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
                     shape.Fill.Solid();

@@ -41,10 +41,14 @@ namespace DALNELOR.TheThucVanBan
                 float boxWidth = 36.0f * MM_TO_PT;    // 36 mm -> 102.047 pt
                 float boxHeight = 8.5f * MM_TO_PT;    // 8.5 mm -> 24.095 pt
 
-                // Thêm Shape loại 1 (msoShapeRectangle) với tham số Missing.Value cho API Interop
-                object missing = System.Reflection.Missing.Value;
+                // Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang
+                object anchor = sel.Range;
                 Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
-                    1, posX, posY, boxWidth, boxHeight, ref missing);
+                    1, posX, posY, boxWidth, boxHeight, ref anchor);
+                shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                shape.Left = posX;
+                shape.Top = posY;
                 
                 // Chế độ bao chữ dạng khung vuông (wdWrapSquare = 0)
                 shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
@@ -120,10 +124,14 @@ namespace DALNELOR.TheThucVanBan
                 float boxWidth = 32.0f * MM_TO_PT;    // 32 mm -> 90.709 pt
                 float boxHeight = 8.5f * MM_TO_PT;    // 8.5 mm -> 24.095 pt
 
-                // Thêm Shape loại 1 (msoShapeRectangle) với tham số Missing.Value cho API Interop
-                object missing = System.Reflection.Missing.Value;
+                // Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang
+                object anchor = sel.Range;
                 Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
-                    1, posX, posY, boxWidth, boxHeight, ref missing);
+                    1, posX, posY, boxWidth, boxHeight, ref anchor);
+                shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                shape.Left = posX;
+                shape.Top = posY;
                 
                 // Chế độ bao chữ dạng khung vuông (wdWrapSquare = 0)
                 shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
@@ -186,10 +194,14 @@ namespace DALNELOR.TheThucVanBan
                 float boxWidth = 45.0f * MM_TO_PT;    // 45 mm -> 127.559 pt
                 float boxHeight = 8.5f * MM_TO_PT;    // 8.5 mm -> 24.095 pt
 
-                // Thêm Shape loại 1 (msoShapeRectangle) với tham số Missing.Value cho API Interop
-                object missing = System.Reflection.Missing.Value;
+                // Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang
+                object anchor = sel.Range;
                 Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
-                    1, posX, posY, boxWidth, boxHeight, ref missing);
+                    1, posX, posY, boxWidth, boxHeight, ref anchor);
+                shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                shape.Left = posX;
+                shape.Top = posY;
                 
                 // Chế độ bao chữ dạng khung vuông (wdWrapSquare = 0)
                 shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;

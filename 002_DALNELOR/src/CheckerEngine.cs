@@ -749,10 +749,30 @@ private static void CheckTableOverflow(Document doc, List<ErrorInfo> errors)
 
             // Tổng độ rộng của các cột
             float totalColsW = 0;
+            bool colWidthFailed = false;
             for (int c = 1; c <= t.Columns.Count; c++)
             {
-                // A column whose width can't be read adds nothing to the total.
-                try { totalColsW += t.Columns[c].Width; } catch { };
+                // A column whose width can't be read switches the total to the widest row's cell sum.
+                try { totalColsW += t.Columns[c].Width; } catch { colWidthFailed = true; };
+            }
+            if (colWidthFailed)
+            {
+                var rowWidths = new Dictionary<int, float>();
+                try
+                {
+                    foreach (Cell cell in t.Range.Cells)
+                    {
+                        int ri = cell.RowIndex;
+                        float cw;
+                        rowWidths.TryGetValue(ri, out cw);
+                        rowWidths[ri] = cw + cell.Width;
+                    }
+                }
+                catch { }
+                foreach (float rw in rowWidths.Values)
+                {
+                    if (rw > totalColsW) totalColsW = rw;
+                }
             }
             float overlappedPt = totalColsW - tableW;
             if (overlappedPt > 3.0f) // Cho phép lỗi dung sai từ 3pt (~1mm) trở lên

@@ -198,12 +198,30 @@ namespace App.Formatting
 
                     // Lentelės plotis
                     float tableWidth = 0;
+                    bool columnFailed = false;
                     for (int column = 1; column <= table.Columns.Count; column++)
                     {
                         // A column that cannot be read (for example, in a table with merged cells)
-                        // adds nothing, so the summed width can come out smaller than the real one
-                        // and hide an overflow.
-                        try { tableWidth += table.Columns[column].Width; } catch { }
+                        // switches the total to the widest row's cell sum.
+                        try { tableWidth += table.Columns[column].Width; } catch { columnFailed = true; }
+                    }
+                    if (columnFailed)
+                    {
+                        var rowWidths = new System.Collections.Generic.Dictionary<int, float>();
+                        try
+                        {
+                            foreach (Word.Cell cell in table.Range.Cells)
+                            {
+                                float cw;
+                                rowWidths.TryGetValue(cell.RowIndex, out cw);
+                                rowWidths[cell.RowIndex] = cw + cell.Width;
+                            }
+                        }
+                        catch { }
+                        foreach (float rw in rowWidths.Values)
+                        {
+                            if (rw > tableWidth) tableWidth = rw;
+                        }
                     }
 
                     float overflow = tableWidth - availableWidth;

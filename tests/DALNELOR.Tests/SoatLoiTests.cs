@@ -237,6 +237,16 @@ namespace DALNELOR.Tests
 
             Para(a.Doc, "Về việc").Range.Delete();
             Assert.Equal(new[] { "TL04" }, tl(a.Doc));
+
+            // A summary starting with "Quy định" and an agency line above the heading leave the
+            // issuing authority to the line under the summary.
+            Func<string[], string> qd12 = l => string.Join(";", CheckerEngine.CheckDocument(new AddIn(l).Doc).Where(e => e.Code == "QD12").Select(e => e.Target));
+            var q2 = (string[])qd.Clone(); q2[3] = "Quy định mức chi công tác phí";
+            Assert.StartsWith("GIÁM ĐỐC", qd12(q2));
+            var q3 = (string[])qd.Clone();
+            q3[0] = "ỦY BAN NHÂN DÂN\rTỈNH NINH BÌNH\tCỘNG HÒA XÃ HỘI CHỦ NGHĨA VIỆT NAM\rĐộc lập - Tự do - Hạnh phúc";
+            q3[4] = "CHỦ TỊCH ỦY BAN NHÂN DÂN TỈNH NINH BÌNH";
+            Assert.StartsWith("CHỦ TỊCH", qd12(q3));
         }
 
         [Fact]

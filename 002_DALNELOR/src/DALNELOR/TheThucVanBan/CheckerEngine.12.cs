@@ -679,6 +679,7 @@ namespace DALNELOR.TheThucVanBan
                     Paragraph pLenh = null;
                     List<Paragraph> dieus = new List<Paragraph>();
 
+                    isStartBody = false;
                     foreach (Paragraph p in doc.Paragraphs)
                     {
                         if (p.Range.Start >= bodyStart) break;
@@ -688,6 +689,7 @@ namespace DALNELOR.TheThucVanBan
                         string pUpper = pText.ToUpper();
 
                         if (isStartBody && (pUpper.StartsWith("CHƯƠNG ") || pUpper.StartsWith("QUY ĐỊNH") || pUpper.StartsWith("QUY CHẾ") || pUpper.StartsWith("PHỤ LỤC") || pUpper.StartsWith("ĐIỀU LỆ") || pUpper.StartsWith("HƯỚNG DẪN") || pUpper.StartsWith("QUY TRÌNH"))) break;
+                        if (pText.StartsWith("Căn cứ", StringComparison.OrdinalIgnoreCase) || pText.StartsWith("Về việc", StringComparison.OrdinalIgnoreCase) || pText.StartsWith("Theo đề nghị", StringComparison.OrdinalIgnoreCase) || pText.StartsWith("Xét đề nghị", StringComparison.OrdinalIgnoreCase)) isStartBody = true;
 
                         // The first exact "QUYẾT ĐỊNH" is the heading. The next non-empty
                         // paragraph that is neither a Căn cứ line nor a listed signer title
@@ -704,7 +706,7 @@ namespace DALNELOR.TheThucVanBan
                             // The first paragraph that starts with an authority title is the
                             // issuing authority. The continue keeps it out of the Căn cứ,
                             // command-line and article checks.
-                            if (pThamQuyen == null && (pUpper.StartsWith("BAN THƯỜNG VỤ") || pUpper.StartsWith("THỦ TƯỚNG") || pUpper.StartsWith("BÍ THƯ") || pUpper.StartsWith("GIÁM ĐỐC") || pUpper.StartsWith("TỔNG GIÁM ĐỐC") || pUpper.StartsWith("CHỦ TỊCH") || pUpper.StartsWith("BỘ TRƯỞNG") || pUpper.StartsWith("ỦY BAN") || pUpper.StartsWith("UỶ BAN") || pUpper.StartsWith("HỘI ĐỒNG")))
+                            if (pThamQuyen == null && pQD != null && (pUpper.StartsWith("BAN THƯỜNG VỤ") || pUpper.StartsWith("THỦ TƯỚNG") || pUpper.StartsWith("BÍ THƯ") || pUpper.StartsWith("GIÁM ĐỐC") || pUpper.StartsWith("TỔNG GIÁM ĐỐC") || pUpper.StartsWith("CHỦ TỊCH") || pUpper.StartsWith("BỘ TRƯỞNG") || pUpper.StartsWith("ỦY BAN") || pUpper.StartsWith("UỶ BAN") || pUpper.StartsWith("HỘI ĐỒNG")))
                             {
                                 pThamQuyen = p;
                                 continue;

@@ -90,6 +90,12 @@ namespace DALNELOR.Tests
             Assert.DoesNotContain("QH07_MISS", DuongKe(b.Doc));
             Assert.DoesNotContain("CQ04", DuongKe(b.Doc));
             Assert.DoesNotContain("QH07_LEN", DuongKe(b.Doc));
+            // A rule centred by alignment (Word then gives Left as wdShapeCenter) is centred too.
+            var f = new AddIn(SoatLoiTests.CongVan);
+            SoatLoiTests.WellFormed(f.Doc);
+            object at = SoatLoiTests.Para(f.Doc, "CÔNG TY ĐIỆN LỰC").Range;
+            f.Doc.Shapes.AddLine(0, 0, 70, 0, ref at).Left = (float)Word.WdShapePosition.wdShapeCenter;
+            Assert.DoesNotContain("CQ04_VT", DuongKe(f.Doc));
 
             var party = UserPresets.Data.agencies_party[0];
             var c = new AddIn("Nội dung văn bản.");

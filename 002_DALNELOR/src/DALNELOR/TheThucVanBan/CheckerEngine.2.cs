@@ -364,6 +364,8 @@ namespace DALNELOR.TheThucVanBan
                                         }
                                     }
                                     
+                                    if (sh.Left == (float)(int)WdShapePosition.wdShapeCenter)
+                                        absoluteLeft = sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage ? (ps.PageWidth - shWidth) / 2 : leftMargin + (contentWidth - shWidth) / 2;
                                     float shCenter = absoluteLeft + shWidth / 2;
                                     // Column 1 is assumed only for short shapes (≤90pt) whose
                                     // centre lies left of column 2. Anything else stays unassigned
@@ -459,6 +461,16 @@ namespace DALNELOR.TheThucVanBan
                                     // width 60 give centre 177 and an offset difference of 0, so
                                     // no error.
                                     float shCenter = sh.Left + sh.Width / 2;
+                                    if (sh.Left == (float)(int)WdShapePosition.wdShapeCenter)
+                                    {
+                                        // Căn giữa theo vị trí tương đối: tâm là tâm của khung tham chiếu
+                                        if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
+                                            shCenter = ps.PageWidth / 2;
+                                        else if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin || parentCell == null)
+                                            shCenter = leftMargin + (ps.PageWidth - leftMargin - ps.RightMargin) / 2;
+                                        else
+                                            shCenter = anchorColWidth / 2;
+                                    }
                                     float diffCenter = Math.Abs(shCenter - tamCot);
 
                                     // Offset from column start
@@ -606,8 +618,24 @@ namespace DALNELOR.TheThucVanBan
                                         rightExpected = leftExpected + tieuNguLineExpected;
                                     }
 
-                                    float shLeft = sh.Left;
-                                    float shRight = sh.Left + sh.Width;
+                                    float rawLeft = sh.Left;
+                                    if (rawLeft == (float)(int)WdShapePosition.wdShapeCenter)
+                                    {
+                                        // Căn giữa theo vị trí tương đối: quy về mép trái trong khung tham chiếu
+                                        if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
+                                            rawLeft = (ps.PageWidth - sh.Width) / 2;
+                                        else if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin || parentCell == null)
+                                            rawLeft = (ps.PageWidth - leftMargin - ps.RightMargin - sh.Width) / 2;
+                                        else
+                                        {
+                                            float cw;
+                                            try { cw = parentCell.Width - parentCell.LeftPadding - parentCell.RightPadding; }
+                                            catch { cw = parentCell.Width; }
+                                            rawLeft = (cw - sh.Width) / 2;
+                                        }
+                                    }
+                                    float shLeft = rawLeft;
+                                    float shRight = rawLeft + sh.Width;
 
                                     // Quy đổi Left của shape về tọa độ trong cột 2
                                     try {
@@ -619,10 +647,10 @@ namespace DALNELOR.TheThucVanBan
                                         // Column-relative is left as is. Branches are exclusive,
                                         // so their order decides which conversion wins.
                                         if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage) {
-                                            shLeft = sh.Left - (leftMargin + colWidth);
+                                            shLeft = rawLeft - (leftMargin + colWidth);
                                             shRight = shLeft + sh.Width;
                                         } else if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionMargin) {
-                                            if (shLeft >= colWidth - 5f) { shLeft = sh.Left - colWidth; shRight = shLeft + sh.Width; }
+                                            if (shLeft >= colWidth - 5f) { shLeft = rawLeft - colWidth; shRight = shLeft + sh.Width; }
                                         } else if (shLeft >= colStart && sh.RelativeHorizontalPosition != WdRelativeHorizontalPosition.wdRelativeHorizontalPositionColumn) {
                                             shLeft -= colStart;
                                             shRight -= colStart;

@@ -97,6 +97,12 @@ namespace DALNELOR.Tests
                     Assert.Contains("F01", codes);
                     // The Party rule set reports with its own codes.
                     Assert.Equal(std == RuleStandard.HD05_Dang, codes.Any(x => x.StartsWith("D_")));
+
+                    // A recipient line naming a title does not end the list.
+                    var nn = CongVan.Take(5).Concat(new[] { "Nơi nhận:", "- Như trên;", "- Chủ tịch UBND tỉnh (để b/c);", "- Lưu: VT, KT.", "GIÁM ĐỐC", "Nguyễn Văn Bình" }).ToArray();
+                    var nnCodes = CheckerEngine.CheckDocument(new AddIn(nn).Doc).Select(e => e.Code).ToList();
+                    Assert.DoesNotContain("NN06", nnCodes);
+                    Assert.DoesNotContain("NN03", nnCodes);
                 }
             }
             finally { UserConfig.CurrentStandard = old; }

@@ -571,9 +571,9 @@ namespace DALNELOR.TheThucVanBan
                         {
                             // The list ends at the first signature-like line, and blank paragraphs
                             // are skipped without ending it. IsSignatureTitle matches many titles
-                            // anywhere in the text, so a recipient line that names such a title
-                            // also ends the list.
-                            if (IsSignatureTitle(ptxt)) break;
+                            // anywhere in the text, so only a line without a leading dash can end
+                            // the list.
+                            if (!ptxt.StartsWith("-") && !ptxt.StartsWith("–") && IsSignatureTitle(ptxt)) break;
 
                             noiNhanRecipients.Add(ptxt);
 

@@ -213,6 +213,12 @@ namespace DALNELOR.Tests
             header.Range.Font.Size = 13f;
             a.Doc.PageSetup.DifferentFirstPageHeaderFooter = -1;
             Assert.Empty(st(a.Doc));
+
+            // A closing mark after the signature table (in an attached part) is not the letter's.
+            var k = new List<string>(CongVan);
+            for (int i = 0; i < 60; i++) k.Add("Nội dung phần kèm theo đoạn " + i + " trình bày trên nhiều trang giấy.");
+            k.Add("Hết phần kèm theo./.");
+            Assert.DoesNotContain(CheckerEngine.CheckDocument(new AddIn(k.ToArray()).Doc), e => e.Code == "KY08");
         }
 
         [Fact]
@@ -281,6 +287,13 @@ namespace DALNELOR.Tests
                 // One rule, under the Party title.
                 Assert.Equal(1, a.Doc.Shapes.Count);
                 Assert.True(a.Doc.Shapes[1].Anchor.Start >= title.Range.Start && a.Doc.Shapes[1].Anchor.Start < title.Range.End);
+
+                // A lower-case "kiêm" line beside an authority line keeps its own rule.
+                var kk = new AddIn(
+                    "ĐẢNG BỘ TỈNH NINH BÌNH\rHUYỆN ỦY YÊN KHÁNH\r*\rSố 12-TB/HU\tĐẢNG CỘNG SẢN VIỆT NAM\rYên Khánh, ngày 05 tháng 03 năm 2025",
+                    "Nội dung thông báo./.",
+                    "Nơi nhận:\r- Các chi bộ,\r- Lưu Văn phòng Huyện ủy.\tT/M BAN THƯỜNG VỤ\rPHÓ BÍ THƯ\rkiêm\rCHỦ TỊCH UBND HUYỆN\r\r\r\rNguyễn Văn Bình");
+                Assert.DoesNotContain(CheckerEngine.CheckDocument(kk.Doc), e => e.Code == "D_KY01" && e.Target == "kiêm");
             }
             finally { UserConfig.CurrentStandard = old; }
         }

@@ -200,7 +200,8 @@ namespace DALNELOR.TheThucVanBan
                     }
 
                     // The paragraphs are scanned only if the whole text holds "./" or ". / .".
-                    // There is no break, so the last matching paragraph becomes the mark.
+                    // The scan stops at the table start, so the last matching paragraph before
+                    // the table becomes the mark.
                     Paragraph tranTrong = null;
                     if (!string.IsNullOrEmpty(docAllText))
                     {
@@ -208,6 +209,7 @@ namespace DALNELOR.TheThucVanBan
                         {
                             foreach (Paragraph p in doc.Paragraphs)
                             {
+                                if (p.Range.Start >= rtStart) break;
                                 string pt = NormalizeVietnamese(p.Range.Text).Replace("\r", "").Replace("\a", "").Replace("\n", "").Trim();
                                 if (pt == "./." || pt == "./" || pt.EndsWith("./.") || pt.EndsWith("./") || pt.Contains("Trân trọng./."))
                                 {
@@ -225,8 +227,7 @@ namespace DALNELOR.TheThucVanBan
 
                     // The closing mark is checked only when its end lies fewer than 300 characters
                     // before the table start. For example, a mark ending at 4800 with the table at
-                    // 5050 gives 250, so it is checked. A mark placed after the table start gives
-                    // a negative gap, which also passes. The mark's page is compared with the
+                    // 5050 gives 250, so it is checked. The mark's page is compared with the
                     // table's first page, not its last.
                     if (tranTrong != null && !isQuyetDinh && (int)signatureTable.Range.Start - (int)tranTrong.Range.End < 300)
                     {
@@ -279,16 +280,15 @@ namespace DALNELOR.TheThucVanBan
                             // Word reports Font.Bold and Font.Italic as 0 for off, -1 for on, and
                             // wdUndefined (9999999) for a mixed range. So a test for "== 0" flags
                             // only a line with no bold at all, while "!= 0" also flags a partly
-                            // bold or partly italic line. The authority branch runs before the
-                            // "kiêm" branch, so when any authority line exists, a "kiêm" line is
-                            // checked as an ordinary title and must be upper case.
+                            // bold or partly italic line. A "kiêm" line is always checked by the
+                            // "kiêm" branch, even when an authority line exists.
                             bool docHasAuthority = signerTitlesTexts.Exists(t => IsAuthorityLine(t));
                             bool isAuth = IsAuthorityLine(txt);
                             // This is true only when the whole line is the single word, in any
                             // case. It must then be exactly "kiêm" in lower case.
                             bool isKiem = txt.Trim().Equals("kiêm", StringComparison.OrdinalIgnoreCase);
 
-                            if (docHasAuthority)
+                            if (docHasAuthority && !isKiem)
                             {
                                 if (isAuth)
                                 {

@@ -52,6 +52,14 @@ namespace DALNELOR.Tests
                 Assert.Contains("Nghị định 30/2020/NĐ-CP (Hành chính Nhà nước / Doanh nghiệp)", report);
                 Assert.Contains("Báo cáo (Mẫu 1.4 văn bản có tên loại - NĐ 30)", report);
                 Assert.Contains("Cấp Tỉnh / Thành phố trực thuộc TW", report);
+
+                // Tên Tổng công ty không bị nhận là Công ty; từ thường ("cán bộ", "cơ sở") không quyết định cấp.
+                var tct = new AddIn("TỔNG CÔNG TY ĐIỆN LỰC MIỀN BẮC", "CỘNG HÒA XÃ HỘI CHỦ NGHĨA VIỆT NAM", "Số: 12/BC-EVNNPC", "Về tình hình cấp điện");
+                NhanDien(tct, out label, out report);
+                Assert.Contains("Cấp Tổng công ty Điện lực (EVNNPC / EVNCPC...)", report);
+                var huyen = new AddIn("ỦY BAN NHÂN DÂN HUYỆN KIM BẢNG", "CỘNG HÒA XÃ HỘI CHỦ NGHĨA VIỆT NAM", "Số: 15/BC-UBND", "Về công tác cán bộ trên cơ sở rà soát năm 2026");
+                NhanDien(huyen, out label, out report);
+                Assert.Contains("Cấp Huyện / Quận / Thị xã / Thành phố thuộc Tỉnh", report);
             }
             finally
             {

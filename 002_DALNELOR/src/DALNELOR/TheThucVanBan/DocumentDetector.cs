@@ -262,18 +262,20 @@ namespace DALNELOR.TheThucVanBan
                                       sourceClean.IndexOf("PC Ninh Bình", StringComparison.OrdinalIgnoreCase) >= 0 ||
                                       sourceClean.IndexOf("PC NinhBinh", StringComparison.OrdinalIgnoreCase) >= 0;
 
+                    // "Tổng công ty" is blanked out so the company names below do not match inside it.
+                    string companySource = Regex.Replace(sourceClean, "Tổng công ty", " ", RegexOptions.IgnoreCase);
                     if (hasNinhBinh && hasDienLuc)
                     {
                         level = "Công ty TNHH MTV Điện lực Hồng Lam (HLPC)";
                     }
-                    else if (sourceClean.IndexOf("Công ty TNHH MTV Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty CP Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty Cổ phần Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty Nhiệt điện", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty Thủy điện", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty Dịch vụ Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("Công ty Thí nghiệm điện", StringComparison.OrdinalIgnoreCase) >= 0)
+                    else if (companySource.IndexOf("Công ty TNHH MTV Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty CP Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty Cổ phần Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty Nhiệt điện", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty Thủy điện", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty Dịch vụ Điện lực", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                             companySource.IndexOf("Công ty Thí nghiệm điện", StringComparison.OrdinalIgnoreCase) >= 0)
                     {
                         level = "Cấp Công ty / Đơn vị thành viên Điện lực";
                     }
@@ -303,7 +305,7 @@ namespace DALNELOR.TheThucVanBan
                     {
                         level = "Cấp Tỉnh / Thành phố trực thuộc TW";
                     }
-                    else if (sourceClean.IndexOf("BỘ ", StringComparison.OrdinalIgnoreCase) >= 0 ||
+                    else if (sourceClean.IndexOf("BỘ ", StringComparison.Ordinal) >= 0 ||
                              sourceClean.IndexOf("BỘ NỘI VỤ", StringComparison.OrdinalIgnoreCase) >= 0 ||
                              sourceClean.IndexOf("BỘ TÀI CHÍNH", StringComparison.OrdinalIgnoreCase) >= 0 ||
                              sourceClean.IndexOf("BỘ CÔNG THƯƠNG", StringComparison.OrdinalIgnoreCase) >= 0)
@@ -311,11 +313,11 @@ namespace DALNELOR.TheThucVanBan
                         level = "Cấp Bộ / Cơ quan ngang Bộ";
                     }
                     else if (sourceClean.IndexOf("TỔNG CỤC ", StringComparison.OrdinalIgnoreCase) >= 0 ||
-                             sourceClean.IndexOf("CỤC ", StringComparison.OrdinalIgnoreCase) >= 0)
+                             sourceClean.IndexOf("CỤC ", StringComparison.Ordinal) >= 0)
                     {
                         level = "Cấp Cục / Tổng cục trực thuộc Bộ";
                     }
-                    else if (sourceClean.IndexOf("SỞ ", StringComparison.OrdinalIgnoreCase) >= 0)
+                    else if (sourceClean.IndexOf("SỞ ", StringComparison.Ordinal) >= 0)
                     {
                         level = "Cấp Sở / Ban / Ngành cấp Tỉnh";
                     }

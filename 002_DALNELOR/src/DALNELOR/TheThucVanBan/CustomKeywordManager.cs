@@ -80,9 +80,9 @@ namespace DALNELOR.TheThucVanBan
 
         /// <summary>
         /// Writes the cached entries to the registry. Entries whose word is empty after trimming
-        /// are left out, as the form never adds such an entry. A failed write is silent and the
-        /// cache stays in effect for this session; after a successful write the next use reads the
-        /// value again.
+        /// are left out, as the form never adds such an entry. A failed write throws to the caller
+        /// and the cache stays in effect for this session; after a successful write the next use
+        /// reads the value again.
         /// </summary>
         public static void Save()
         {
@@ -93,18 +93,14 @@ namespace DALNELOR.TheThucVanBan
                 lines.Add(item.Word.Trim() + "\t" + (int)item.RuleType + "\t" + (item.WrongWords ?? "") + "\t" + (item.Note ?? ""));
             }
 
-            try
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(REG_KEY))
             {
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(REG_KEY))
+                if (key != null)
                 {
-                    if (key != null)
-                    {
-                        key.SetValue(REG_VALUE, string.Join("\n", lines));
-                        _loaded = false;
-                    }
+                    key.SetValue(REG_VALUE, string.Join("\n", lines));
+                    _loaded = false;
                 }
             }
-            catch {}
         }
 
         /// <summary>

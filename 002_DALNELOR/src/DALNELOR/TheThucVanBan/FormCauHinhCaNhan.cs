@@ -1045,7 +1045,7 @@ namespace DALNELOR.TheThucVanBan
 
             // Nơi nhận
             Label lblRecNoi = new Label { Text = "Danh sách Nơi nhận:", Location = new Point(15, 170), AutoSize = true, Font = new Font("Segoe UI", 9.0f, FontStyle.Bold), ForeColor = Color.Black };
-            txtND30_Recipients = new TextBox { Location = new Point(15, 188), Size = new Size(410, 78), Multiline = true, ScrollBars = ScrollBars.Vertical, Font = new Font("Segoe UI", 9.5f) };
+            txtND30_Recipients = new TextBox { Location = new Point(15, 188), Size = new Size(410, 78), Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Vertical, Font = new Font("Segoe UI", 9.5f) };
             Label lblRecNote = new Label { Text = "💡 Tiêu đề 'Nơi nhận:' 12pt đậm nghiêng, các dòng danh sách 11pt đứng.", Location = new Point(15, 268), Size = new Size(410, 18), ForeColor = Color.DimGray, Font = new Font("Segoe UI", 8.25f, FontStyle.Italic) };
 
             // Quản lý Cỡ chữ riêng biệt cho Tab Nghị định 30 (Thân & QĐ)
@@ -1214,7 +1214,7 @@ namespace DALNELOR.TheThucVanBan
 
             // Nơi nhận Đảng
             Label lblRecNoi = new Label { Text = "Danh sách Nơi nhận Đảng:", Location = new Point(15, 188), AutoSize = true, Font = new Font("Segoe UI", 9.0f, FontStyle.Bold), ForeColor = Color.Black };
-            txtHD05_Recipients = new TextBox { Location = new Point(15, 208), Size = new Size(410, 160), Multiline = true, ScrollBars = ScrollBars.Vertical, Font = new Font("Segoe UI", 9.5f) };
+            txtHD05_Recipients = new TextBox { Location = new Point(15, 208), Size = new Size(410, 160), Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Vertical, Font = new Font("Segoe UI", 9.5f) };
             Label lblRecNote = new Label { Text = "💡 Vd: (Lưu ý: từ Lưu KHÔNG có dấu hai chấm :)\r\n- Ban Thường vụ Đảng ủy cấp trên (để b/c);\r\n- Các chi bộ trực thuộc;\r\n- Lưu VP ĐU.", Location = new Point(15, 372), Size = new Size(410, 60), ForeColor = Color.DimGray, Font = new Font("Segoe UI", 8.25f, FontStyle.Italic) };
 
             grpRight.Controls.Add(lblSigTitle);
@@ -1572,16 +1572,11 @@ namespace DALNELOR.TheThucVanBan
                 );
 
                 // Lưu dữ liệu vào Từ điển Chuyên ngành
-                try
-                {
-                    // The dictionary is saved from the working list, including unsaved adds, edits
-                    // and resets made on its tab.
-                    CustomKeywordManager.SetItems(_localKeywords);
-                    CustomKeywordManager.Save();
-                }
-                catch
-                {
-                }
+                // The dictionary is saved from the working list, including unsaved adds, edits
+                // and resets made on its tab. A failed write reaches the catch below, so the
+                // dialog stays open and says so.
+                CustomKeywordManager.SetItems(_localKeywords);
+                CustomKeywordManager.Save();
 
                 // Save Custom Italic & Bold
                 UserConfig.SaveCustomKeywords(

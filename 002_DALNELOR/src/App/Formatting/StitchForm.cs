@@ -886,7 +886,9 @@ namespace App.Formatting
                     Microsoft.Office.Interop.Word.Range inserted = merged.Range(insertStart, insertEnd);
                     if (inserted != null)
                     {
-                        foreach (Microsoft.Office.Interop.Word.Paragraph paragraph in inserted.Paragraphs)
+                        List<Microsoft.Office.Interop.Word.Paragraph> insertedParagraphs = new List<Microsoft.Office.Interop.Word.Paragraph>();
+                        foreach (Microsoft.Office.Interop.Word.Paragraph item in inserted.Paragraphs) insertedParagraphs.Add(item);
+                        foreach (Microsoft.Office.Interop.Word.Paragraph paragraph in insertedParagraphs)
                         {
                             try
                             {
@@ -923,12 +925,21 @@ namespace App.Formatting
                                 }
                                 // Only headings whose first number equals the default old number
                                 // are renumbered, so a part that starts at chapter 2 keeps its
-                                // numbers. The whole paragraph text is rewritten, which drops run
-                                // formatting.
+                                // numbers. Only the number is rewritten, so run formatting stays.
                                 if (parts[0] == Localization.StringResources.DefaultOldNumber())                                {
                                     parts[0] = chapter.ToString();
-                                    string newNumbering = string.Join(Localization.StringResources.GetString456(), parts);                                    string newText = leading + marker + newNumbering + gap + rest;
-                                    paragraph.Range.Text = newText;
+                                    string newNumbering = string.Join(Localization.StringResources.GetString456(), parts);
+                                    int start = paragraph.Range.Start + leading.Length + marker.Length;
+                                    Microsoft.Office.Interop.Word.Range range = merged.Range(start, start + numbering.Length);
+                                    if (range != null && range.Text == numbering)
+                                    {
+                                        range.Text = newNumbering;
+                                    }
+                                    else
+                                    {
+                                        string newText = leading + marker + newNumbering + gap + rest;
+                                        paragraph.Range.Text = newText;
+                                    }
                                 }
                             }
                             catch

@@ -706,7 +706,9 @@ namespace DALNELOR.TheThucVanBan
 
                     if (insertedRange != null)
                     {
-                        foreach (Word.Paragraph para in insertedRange.Paragraphs)
+                        List<Word.Paragraph> insertedParas = new List<Word.Paragraph>();
+                        foreach (Word.Paragraph p in insertedRange.Paragraphs) insertedParas.Add(p);
+                        foreach (Word.Paragraph para in insertedParas)
                         {
                             try
                             {
@@ -744,8 +746,17 @@ namespace DALNELOR.TheThucVanBan
                                 {
                                     nums[0] = targetHeadingIdx.ToString();
                                     string newNumberBlock = string.Join(".", nums);
-                                    string replacedHeading = leadingWhitespace + label + newNumberBlock + separator + restOfText;
-                                    para.Range.Text = replacedHeading;
+                                    int startIdx = para.Range.Start + leadingWhitespace.Length + label.Length;
+                                    Word.Range targetRange = mergedDoc.Range(startIdx, startIdx + numberBlock.Length);
+                                    if (targetRange != null && targetRange.Text == numberBlock)
+                                    {
+                                        targetRange.Text = newNumberBlock;
+                                    }
+                                    else
+                                    {
+                                        string replacedHeading = leadingWhitespace + label + newNumberBlock + separator + restOfText;
+                                        para.Range.Text = replacedHeading;
+                                    }
                                 }
                             }
                             catch { }

@@ -192,6 +192,21 @@ namespace DALNELOR.Tests
         }
 
         [Fact]
+        public void CanDauKetThucVaBangChuKyXoaDongTrongGiuaHai()
+        {
+            // 47 lines and an empty one fill page 1; the signature table starts on page 2.
+            var lines = new List<string>();
+            for (int i = 0; i < 46; i++) lines.Add("Nội dung đoạn " + i + ".");
+            lines.Add("Trân trọng./."); lines.Add("");
+            lines.Add("Nơi nhận:\r- Như trên;\tGIÁM ĐỐC");
+            var a = new AddIn(lines.ToArray());
+            Assert.True(FormatFixer.AlignDotSlashAndSignatureTable(a.Doc));
+            Assert.DoesNotContain("./.\r\r", a.Text);
+            int ts = a.Doc.Tables[1].Range.Start;
+            Assert.Equal(1, (int)a.Doc.Range(ts, ts).get_Information(Word.WdInformation.wdActiveEndPageNumber));
+        }
+
+        [Fact]
         public void DanhSoTrangOGiuaDauTrangTuTrangHai()
         {
             var lines = new List<string>(CongVan);

@@ -1012,7 +1012,7 @@ namespace DALNELOR.TheThucVanBan
                     for (int i = 0; i < allParas.Count; i++)
                     {
                         Paragraph p = allParas[i];
-                        if (p.Range.Start > slashPara.Range.End && p.Range.End <= signTable.Range.Start)
+                        if (p.Range.Start >= slashPara.Range.End && p.Range.End <= signTable.Range.Start)
                         {
                             string pt = (p.Range.Text ?? "").Replace("\r", "").Replace("\a", "").Replace("\n", "").Trim();
                             if (string.IsNullOrEmpty(pt)) emptyParasBelow.Add(p);
@@ -1508,12 +1508,12 @@ namespace DALNELOR.TheThucVanBan
                         for (int i = tbl1.Cell(1, 1).Range.Paragraphs.Count; i >= 1; i--)
                         {
                             Paragraph p = tbl1.Cell(1, 1).Range.Paragraphs[i];
-                            string t = (p.Range.Text ?? "").Trim();
+                            string t = (p.Range.Text ?? "").Replace("\a", "").Trim();
                             if (CheckerEngine.IsPureTextDividerString(t)) { try { p.Range.Delete(); continue; } catch { continue; } }
 
                             if (t.StartsWith("Số:", StringComparison.OrdinalIgnoreCase) || t.StartsWith("SỐ:", StringComparison.OrdinalIgnoreCase))
                             {
-                                string nextT = (tbl1.Cell(2, 1).Range.Text ?? "").Trim();
+                                string nextT = (tbl1.Cell(2, 1).Range.Text ?? "").Replace("\a", "").Trim();
                                 // A number line found in row 1 is moved to the front of cell (2,1)
                                 // unless that cell already has one. Either way it is removed from
                                 // row 1.
@@ -1524,7 +1524,7 @@ namespace DALNELOR.TheThucVanBan
                         for (int i = tbl1.Cell(1, 2).Range.Paragraphs.Count; i >= 1; i--)
                         {
                             Paragraph p = tbl1.Cell(1, 2).Range.Paragraphs[i];
-                            string t = (p.Range.Text ?? "").Trim();
+                            string t = (p.Range.Text ?? "").Replace("\a", "").Trim();
                             if (CheckerEngine.IsPureTextDividerString(t)) { try { p.Range.Delete(); continue; } catch { continue; } }
 
                             if (t.IndexOf("ngày", StringComparison.OrdinalIgnoreCase) >= 0 && t.IndexOf("tháng", StringComparison.OrdinalIgnoreCase) >= 0)

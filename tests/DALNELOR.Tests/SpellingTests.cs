@@ -49,6 +49,7 @@ namespace DALNELOR.Tests
             Assert.Equal(errors.Select(e => e.Desc), SoatNhanh("Công ty diện lực tỉnh đã ngiêm túc triển khai kế hoạch.", true).Select(e => e.Desc));
 
             Assert.Empty(SoatNhanh("Công ty điện lực tỉnh đã nghiêm túc hòa giải và ủy quyền cho trạm thủy điện."));
+            Assert.Empty(SoatNhanh("Diện tích trạm và diện mạo mới; máy cắt sẽ ngắt mạch khi có sự cố."));
 
             const string nui = "Đoàn công tác khảo sát núi Ngọk Linh.";
             Assert.Equal("CT04", SoatNhanh(nui).Single().Code);
@@ -57,6 +58,9 @@ namespace DALNELOR.Tests
             {
                 CustomKeywordManager.SetItems(new List<CustomKeywordItem> { new CustomKeywordItem("Ngọk", KeywordRuleType.IgnoreSpelling, "", "") });
                 Assert.Empty(SoatNhanh(nui));
+                // Không có cặp từ của từ điển: quy tắc thuật ngữ sẵn có giữ lại chữ đi kèm.
+                Assert.Equal("công tơ điện", SoatNhanh("Lắp đặt công to điện cho khách hàng.").Single(e => e.Code == "CT01").Expected);
+                Assert.Equal("sa thải phụ tải", SoatNhanh("Thực hiện sa tải phụ tải khi quá tải.").Single(e => e.Code == "CT01").Expected);
             }
             finally
             {

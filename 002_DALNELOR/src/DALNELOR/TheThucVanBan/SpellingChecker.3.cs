@@ -329,10 +329,9 @@ namespace DALNELOR.TheThucVanBan
                         new { Pattern = @"\b(bổ)\s+(xung)\b", Correct = "bổ sung", Desc = "Lỗi chính tả: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(máy)\s+(căt)\b", Correct = "máy cắt", Desc = "Lỗi chính tả thuật ngữ: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(máy|trạm)\s+biến\s+(ấp)\b", Correct = "$1 biến áp", Desc = "Lỗi thuật ngữ kỹ thuật: '{0}' -> '{1}'" },
-                        new { Pattern = @"\b(công)\s+(to)\s*(điện|điện\s+tử)?\b", Correct = "công tơ", Desc = "Lỗi thuật ngữ ngành điện: '{0}' -> '{1}'" },
+                        new { Pattern = @"\b(công)\s+(to)(\s*(?:điện|điện\s+tử))?\b", Correct = "công tơ$3", Desc = "Lỗi thuật ngữ ngành điện: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(dơ)\s*[-]?\s*(le)\b", Correct = "rơ le", Desc = "Lỗi thuật ngữ ngành điện: '{0}' -> '{1}'" },
-                        new { Pattern = @"\b(sa)\s+(tải)\s*(phụ\s+tải)?\b", Correct = "sa thải", Desc = "Lỗi thuật ngữ ngành điện: '{0}' -> '{1}'" },
-                        new { Pattern = @"\b(ngắt)\s+(mạch)\b", Correct = "ngắn mạch", Desc = "Lỗi thuật ngữ ngành điện: '{0}' -> '{1}'" },
+                        new { Pattern = @"\b(sa)\s+(tải)(\s*phụ\s+tải)?\b", Correct = "sa thải$3", Desc = "Lỗi thuật ngữ ngành điện: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(áp\s*to\s*mát|áp\s*tô\s*mát|áptomát)\b", Correct = "aptomat", Desc = "Chuẩn hóa thuật ngữ: '{0}' -> '{1}'" },
                         
                         // Dựa vào sắc thái ngữ cảnh và văn phong báo cáo, nghị định lưu hành
@@ -383,7 +382,7 @@ namespace DALNELOR.TheThucVanBan
                         new { Pattern = @"\b(dịnh)\s+(kỳ|hướng|mức|giá|lượng)\b", Correct = "định $2", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(dột)\s+(xuất|biến|nhập|phá)\b", Correct = "đột $2", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(dính)\s+(kèm)\b", Correct = "đính kèm", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" },
-                        new { Pattern = @"\b(diện)\s+(lực|mạo|tích|báo)\b", Correct = "điện $2", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" },
+                        new { Pattern = @"\b(diện)\s+(lực|báo)\b", Correct = "điện $2", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(dúng)\s+(quy\s+định|pháp\s+luật|sự\s+thật)\b", Correct = "đúng $2", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" },
                         new { Pattern = @"\b(dủ)\s+(điều\s+kiện|tiêu\s+chuẩn)\b", Correct = "đủ $2", Desc = "Lỗi chính tả d/đ: '{0}' -> '{1}'" }
                     };

@@ -796,7 +796,7 @@ namespace DALNELOR.TheThucVanBan
             { "máy căt", "máy cắt" }, { "máy cat", "máy cắt" }, { "may cắt", "máy cắt" },
             { "dao cách li", "dao cách ly" }, { "dao cach ly", "dao cách ly" },
             { "câu chì", "cầu chì" }, { "cầu tri", "cầu chì" },
-            { "ngắn mach", "ngắn mạch" }, { "ngăn mạch", "ngắn mạch" }, { "ngắt mạch", "ngắn mạch" },
+            { "ngắn mach", "ngắn mạch" }, { "ngăn mạch", "ngắn mạch" },
 
             // === TIẾP ĐỊA & AN TOÀN ĐIỆN ===
             { "tiếp đia", "tiếp địa" }, { "tiêp địa", "tiếp địa" }, { "tiep địa", "tiếp địa" }, { "tiếp đĩa", "tiếp địa" }, { "tiếp điạ", "tiếp địa" },

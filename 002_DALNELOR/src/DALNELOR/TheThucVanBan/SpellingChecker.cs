@@ -21,7 +21,7 @@ namespace DALNELOR.TheThucVanBan
             {
                 if (_syllables != null) return _syllables;
                 // Lookups ignore case, and every entry is also lower-cased on insert.
-                _syllables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                HashSet<string> set = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 try
                 {
                     // The embedded list is base64 of gzip-compressed UTF-8 text, one syllable per
@@ -37,7 +37,7 @@ namespace DALNELOR.TheThucVanBan
                             string trimmed = line.Trim().ToLower();
                             if (!string.IsNullOrEmpty(trimmed))
                             {
-                                _syllables.Add(trimmed);
+                                set.Add(trimmed);
                             }
                         }
                     }
@@ -68,7 +68,7 @@ namespace DALNELOR.TheThucVanBan
                                     string trimmed = line.Trim().ToLower();
                                     if (!string.IsNullOrEmpty(trimmed) && !trimmed.StartsWith("#"))
                                     {
-                                        _syllables.Add(trimmed);
+                                        set.Add(trimmed);
                                     }
                                 }
                             }
@@ -78,6 +78,7 @@ namespace DALNELOR.TheThucVanBan
                     }
                 }
                 catch { }
+                Volatile.Write(ref _syllables, set);
                 return _syllables;
             }
         }

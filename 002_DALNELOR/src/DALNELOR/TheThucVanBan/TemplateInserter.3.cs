@@ -357,9 +357,9 @@ namespace DALNELOR.TheThucVanBan
                 Cell cellR2 = table.Cell(2, 2);
                 cellR2.TopPadding = 0; cellR2.BottomPadding = 0; cellR2.LeftPadding = 0; cellR2.RightPadding = 0;
                 DateTime now = DateTime.Now;
-                // Example: location X on the 5th of March gives "X, ngày 05 tháng 03 năm" followed
-                // by the four-digit year.
-                cellR2.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2:D2} năm {3}", locationText, now.Day, now.Month, now.Year);
+                // Example: location X on the 5th of March gives "X, ngày 05 tháng 3 năm" followed
+                // by the four-digit year; only January and February get a zero.
+                cellR2.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", locationText, now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
                 cellR2.Range.Font.Name = "Times New Roman"; cellR2.Range.Font.Size = UserConfig.FontSize_ND30_LocationDate; cellR2.Range.Font.Italic = 1; cellR2.Range.Font.Bold = 0;
                 ClearRunBold(cellR2.Range); // KHÔNG ĐƯỢC ĐẬM
                 foreach (Paragraph p in cellR2.Range.Paragraphs)

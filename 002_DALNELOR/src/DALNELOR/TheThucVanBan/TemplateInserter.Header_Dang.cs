@@ -327,9 +327,9 @@ namespace DALNELOR.TheThucVanBan
                 cell3.LeftPadding = 0f;
                 cell3.RightPadding = 0f;
                 DateTime now = DateTime.Now;
-                // The date is the local date at insertion time, with day and month padded to two
-                // digits, for example 5 March gives "ngày 05 tháng 03".
-                cell3.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2:D2} năm {3}", location, now.Day, now.Month, now.Year);
+                // The date is the local date at insertion time, with the day padded to two digits
+                // and the month only for January and February, for example 5 March gives "ngày 05 tháng 3".
+                cell3.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", location, now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
                 cell3.Range.Font.Name = "Times New Roman";
                 cell3.Range.Font.Size = UserConfig.FontSize_HD05_LocationDate;
                 cell3.Range.Font.Italic = 1;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -159,6 +160,31 @@ namespace DALNELOR.Tests
             Assert.Equal(1.5m, shownRight);
             Assert.True(marginsLocked);
             Assert.Equal(3, tab);
+        }
+
+        [Fact]
+        public void MauDaLuuGiuNguyenKhiTepTamThoiKhongDocDuoc()
+        {
+            UserPresets.LoadPresets();
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DC_Word", "user_presets.json");
+            string original = File.ReadAllText(path);
+            string name = UserPresets.Data.agencies_admin[0].agency_name;
+            try
+            {
+                string edited = original.Replace("\"" + name + "\"", "\"CƠ QUAN RIÊNG\"");
+                File.WriteAllText(path, edited);
+                // Another program holds the file open without sharing reads.
+                using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Write))
+                    UserPresets.LoadPresets();
+                Assert.Equal(edited, File.ReadAllText(path));
+                UserPresets.LoadPresets();
+                Assert.Equal("CƠ QUAN RIÊNG", UserPresets.Data.agencies_admin[0].agency_name);
+            }
+            finally
+            {
+                File.WriteAllText(path, original);
+                UserPresets.LoadPresets();
+            }
         }
     }
 }

@@ -88,7 +88,7 @@ namespace DALNELOR.TheThucVanBan
     {
         /// <summary>
         /// Stays null until the first read of Data, LoadPresets or ResetToDefault. Every path that
-        /// sets it also rewrites the file.
+        /// sets it also rewrites the file, except when an existing file cannot be read.
         /// </summary>
         private static UserPresetData _data = null;
         private static readonly object _lock = new object();
@@ -140,7 +140,8 @@ namespace DALNELOR.TheThucVanBan
         }
 
         /// <summary>
-        /// Always leaves _data non-null and always rewrites the file, even when nothing changed.
+        /// Always leaves _data non-null and rewrites the file, even when nothing changed, unless
+        /// an existing file cannot be read.
         /// Being public, a call also discards any unsaved in-memory edits.
         /// </summary>
         public static void LoadPresets()
@@ -148,8 +149,9 @@ namespace DALNELOR.TheThucVanBan
             string path = GetConfigFilePath();
             if (File.Exists(path))
             {
-                // Any exception while reading, parsing, merging or normalizing falls through to
-                // the defaults and overwrites the file. A null element in a list is one example,
+                // An I/O error while reading keeps defaults in memory only and leaves the file.
+                // Any other exception while reading, parsing, merging or normalizing falls through
+                // to the defaults and overwrites the file. A null element in a list is one example,
                 // since it throws when its fields are read.
                 try
                 {
@@ -169,6 +171,12 @@ namespace DALNELOR.TheThucVanBan
                         SavePresets();
                         return;
                     }
+                }
+                catch (IOException)
+                {
+                    // File could not be read right now, use defaults without touching the file
+                    _data = CreateDefaultPresets();
+                    return;
                 }
                 catch
                 {

@@ -12,7 +12,7 @@ namespace DALNELOR.Tests
         /// <summary>Chooses item index of a ribbon drop-down as the host does: with the item's id from getItemID.</summary>
         private static List<string> Chon(AddIn a, string id, int index)
         {
-            var c = new Control1(id);
+            var c = new TestRibbonControl(id);
             return Ui.Run(() => a.Connect.ChayChucNang(c, a.Connect.GetMaMuc(c, index), index));
         }
 
@@ -110,7 +110,7 @@ namespace DALNELOR.Tests
         public void ChenTenLoaiVaTrichYeuTuONhap()
         {
             var a = new AddIn("Nội dung văn bản.");
-            a.Connect.OnNhapChu(new Control1("txtTrichYeu"), "Về việc ban hành quy chế làm việc");
+            a.Connect.OnNhapChu(new TestRibbonControl("txtTrichYeu"), "Về việc ban hành quy chế làm việc");
             a.Doc.Range(0, 0).Select();
             Chon(a, "ddTenLoai", 0);
             var paras = a.Doc.Paragraphs.Cast<Word.Paragraph>().Select(p => p.Range.Text.TrimEnd('\r')).ToList();

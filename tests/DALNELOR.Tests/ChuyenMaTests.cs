@@ -29,7 +29,7 @@ namespace DALNELOR.Tests
             var a = new AddIn("C\u00ebng ho\u00b5");
             a.Doc.Paragraphs[1].Range.Font.Name = ".VnTime";
             bool shown = false;
-            Ui.Run(() => a.Connect.OnAction(new Control1("btnChuyenMa")), f =>
+            Ui.Run(() => a.Connect.OnAction(new TestRibbonControl("btnChuyenMa")), f =>
             {
                 if (!(f is DALNELOR.TheThucVanBan.FormKichHoat)) return false;
                 shown = true;

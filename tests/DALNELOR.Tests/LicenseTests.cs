@@ -25,7 +25,7 @@ namespace DALNELOR.Tests
                 string machineId = null, status = null;
                 int tiers = 0;
                 bool hasQr = false;
-                var msgs = Ui.Run(() => new Connect().OnKichHoat(new Control1("btnKichHoat")), f =>
+                var msgs = Ui.Run(() => new Connect().OnKichHoat(new TestRibbonControl("btnKichHoat")), f =>
                 {
                     if (!(f is FormKichHoat)) return false;
                     f.BeginInvoke((Action)(() =>

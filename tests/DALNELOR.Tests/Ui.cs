@@ -74,9 +74,9 @@ namespace DALNELOR.Tests
         }
     }
 
-    public class Control1 : IRibbonControl
+    public class TestRibbonControl : IRibbonControl
     {
-        public Control1(string id, string tag = null) { Id = id; Tag = tag; }
+        public TestRibbonControl(string id, string tag = null) { Id = id; Tag = tag; }
         public string Id { get; }
         public object Context { get { return null; } }
         public string Tag { get; }
@@ -103,7 +103,7 @@ namespace DALNELOR.Tests
         /// <summary>Runs the ribbon control's job as the start runs it once the licence check has passed.</summary>
         public List<string> Click(string id, string tag = null, Func<Form, bool> onForm = null)
         {
-            return Ui.Run(() => Connect.ChayChucNang(new Control1(id, tag)), onForm);
+            return Ui.Run(() => Connect.ChayChucNang(new TestRibbonControl(id, tag)), onForm);
         }
 
         public string Text { get { return Doc.Content.Text; } }

@@ -18,13 +18,13 @@ namespace App.Formatting
         private TextBox txtPrefix;
         private NumericUpDown nudStart;
         private ComboBox cbType;
-        private ComboBox cbLevel;
+        private ComboBox cbSeparator;
         private Label lblPreview;
         
         private CheckBox chkBold;
         private CheckBox chkItalic;
         private CheckBox chkOutline;
-        private CheckBox chkNormal;
+        private CheckBox chkSkipHeaderFooter;
         private CheckBox chkRemoveOld;
         
         private Button btnApply;
@@ -80,12 +80,12 @@ namespace App.Formatting
             nudStart.ValueChanged += (s, ev) => UpdatePreview();
 
             Label lblLv = new Label { Text = "Ký tự ngăn cấp:", Location = new Point(295, 65), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Regular), ForeColor = Color.Black };
-            cbLevel = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(430, 62), Size = new Size(195, 25), Font = new Font("Arial", 9.5f, FontStyle.Regular) };
+            cbSeparator = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(430, 62), Size = new Size(195, 25), Font = new Font("Arial", 9.5f, FontStyle.Regular) };
             // The order of these items must match the cases in GetSuffixCode, which maps them by
             // index.
-            cbLevel.Items.AddRange(new object[] { ". (Dấu chấm)", " (Dấu cách)", "-  (Dấu gạch ngang)", ")  (Dấu ngoặc đơn)", "  (Không cách)" });
-            cbLevel.SelectedIndex = 0;
-            cbLevel.SelectedIndexChanged += (s, ev) => UpdatePreview();
+            cbSeparator.Items.AddRange(new object[] { ". (Dấu chấm)", " (Dấu cách)", "-  (Dấu gạch ngang)", ")  (Dấu ngoặc đơn)", "  (Không cách)" });
+            cbSeparator.SelectedIndex = 0;
+            cbSeparator.SelectedIndexChanged += (s, ev) => UpdatePreview();
 
             lblPreview = new Label
             {
@@ -102,7 +102,7 @@ namespace App.Formatting
             grpF.Controls.Add(lblP); grpF.Controls.Add(txtPrefix);
             grpF.Controls.Add(lblFmt); grpF.Controls.Add(cbType);
             grpF.Controls.Add(lblSt); grpF.Controls.Add(nudStart);
-            grpF.Controls.Add(lblLv); grpF.Controls.Add(cbLevel);
+            grpF.Controls.Add(lblLv); grpF.Controls.Add(cbSeparator);
             grpF.Controls.Add(lblPreview);
             this.Controls.Add(grpF);
 
@@ -111,11 +111,11 @@ namespace App.Formatting
             chkBold = new CheckBox { Text = "Chữ Bold (Đậm)", Location = new Point(15, 26), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Regular), ForeColor = Color.Black };
             chkItalic = new CheckBox { Text = "Chữ Italic (Nghiêng)", Location = new Point(15, 56), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Regular), ForeColor = Color.Black };
             chkOutline = new CheckBox { Text = "Riêng cấp Heading (Outline)", Location = new Point(15, 86), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Regular), ForeColor = Color.Black };
-            chkNormal = new CheckBox { Text = "Bỏ dòng thuộc Header/Footer", Checked = true, Location = new Point(15, 116), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Regular), ForeColor = Color.Black };
+            chkSkipHeaderFooter = new CheckBox { Text = "Bỏ dòng thuộc Header/Footer", Checked = true, Location = new Point(15, 116), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Regular), ForeColor = Color.Black };
             chkRemoveOld = new CheckBox { Text = "Xóa sạch số cũ trước khi chạy", Checked = true, Location = new Point(15, 146), AutoSize = true, Font = new Font("Arial", 9.5f, FontStyle.Bold), ForeColor = Color.FromArgb(180, 40, 20) };
 
             grpO.Controls.Add(chkBold); grpO.Controls.Add(chkItalic); grpO.Controls.Add(chkOutline); 
-            grpO.Controls.Add(chkNormal); grpO.Controls.Add(chkRemoveOld);
+            grpO.Controls.Add(chkSkipHeaderFooter); grpO.Controls.Add(chkRemoveOld);
             this.Controls.Add(grpO);
 
             Panel pnlBtn = new Panel { Dock = DockStyle.Bottom, Height = 60, BackColor = Color.FromArgb(245, 247, 250) };
@@ -143,7 +143,7 @@ namespace App.Formatting
         /// </summary>
         private string GetSuffixCode()
         {
-            switch (cbLevel.SelectedIndex)
+            switch (cbSeparator.SelectedIndex)
             {
                 case 0: return ". ";
                 case 1: return " ";
@@ -289,7 +289,7 @@ namespace App.Formatting
                 bool isB = chkBold.Checked;
                 bool isI = chkItalic.Checked;
                 bool isO = chkOutline.Checked;
-                bool isNormOnly = chkNormal.Checked;
+                bool skipHeaderFooter = chkSkipHeaderFooter.Checked;
 
                 int count = 0;
                 // The counter s goes up only for paragraphs that are actually rewritten, so
@@ -315,7 +315,7 @@ namespace App.Formatting
 
                         // This filter tests only whether the text contains the literal word
                         // "Footer".
-                        if (isNormOnly && oldTxt.Contains("Footer"))
+                        if (skipHeaderFooter && oldTxt.Contains("Footer"))
                             continue;
 
                         // Word reports Bold and Italic as ints: 0 means none of the range is

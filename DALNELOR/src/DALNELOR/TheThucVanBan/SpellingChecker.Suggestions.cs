@@ -378,10 +378,10 @@ namespace DALNELOR.TheThucVanBan
             try
             {
                 string text = doc.Content.Text;
-                var aiErrors = QueryAIService(text);
-                if (aiErrors != null && aiErrors.Count > 0)
+                var corpusErrors = CheckCorpusContext(text);
+                if (corpusErrors != null && corpusErrors.Count > 0)
                 {
-                    foreach (var ae in aiErrors)
+                    foreach (var ae in corpusErrors)
                     {
                         bool duplicated = false;
                         // Duplicates are matched on Target with a case-insensitive ordinal

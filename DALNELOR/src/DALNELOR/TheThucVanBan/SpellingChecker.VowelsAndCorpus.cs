@@ -150,7 +150,7 @@ namespace DALNELOR.TheThucVanBan
         /// words are never replaced. Findings use the code NC01 with the two words as Target and
         /// Actual.
         /// </summary>
-        private static List<ErrorInfo> QueryAIService(string text)
+        private static List<ErrorInfo> CheckCorpusContext(string text)
         {
             List<ErrorInfo> results = new List<ErrorInfo>();
             if (string.IsNullOrEmpty(text)) return results;

@@ -88,7 +88,7 @@ namespace DALNELOR.TheThucVanBan
 
                 // The config is read once, so both columns follow the same standard for the whole
                 // call.
-                bool isDangStandard_NghiDinh30 = UserConfig.IsDangStandard;
+                bool isDangStandard = UserConfig.IsDangStandard;
 
                 // E. CỘT TRÁI - NƠI NHẬN
                 for (int r = 1; r <= tbl.Rows.Count; r++)
@@ -111,12 +111,12 @@ namespace DALNELOR.TheThucVanBan
                             {
                                 Paragraph title = c1.Range.Paragraphs[1];
                                 title.Range.Font.Name = "Times New Roman";
-                                title.Range.Font.Size = isDangStandard_NghiDinh30 ? UserConfig.FontSize_HD05_PartyRecTitle : UserConfig.FontSize_ND30_RecTitle;
+                                title.Range.Font.Size = isDangStandard ? UserConfig.FontSize_HD05_PartyRecTitle : UserConfig.FontSize_ND30_RecTitle;
                                 title.Range.Font.Bold = 1;
-                                title.Range.Font.Italic = isDangStandard_NghiDinh30 ? 0 : 1;
+                                title.Range.Font.Italic = isDangStandard ? 0 : 1;
                                 // Underline is set only in this mode; otherwise the title keeps
                                 // whatever underline it already has.
-                                if (isDangStandard_NghiDinh30) title.Range.Font.Underline = WdUnderline.wdUnderlineSingle;
+                                if (isDangStandard) title.Range.Font.Underline = WdUnderline.wdUnderlineSingle;
                                 title.Range.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphLeft;
                                 title.Range.ParagraphFormat.LineSpacingRule = WdLineSpacing.wdLineSpaceMultiple;
                                 // With wdLineSpaceMultiple, 12pt means single spacing, so 13.8pt
@@ -132,7 +132,7 @@ namespace DALNELOR.TheThucVanBan
                                 {
                                     Paragraph p1 = c1.Range.Paragraphs[j];
                                     p1.Range.Font.Name = "Times New Roman";
-                                    p1.Range.Font.Size = isDangStandard_NghiDinh30 ? UserConfig.FontSize_HD05_PartyRecContent : UserConfig.FontSize_ND30_RecContent;
+                                    p1.Range.Font.Size = isDangStandard ? UserConfig.FontSize_HD05_PartyRecContent : UserConfig.FontSize_ND30_RecContent;
                                     p1.Range.Font.Bold = 0;
                                     p1.Range.Font.Italic = 0;
                                     p1.Range.Font.Underline = WdUnderline.wdUnderlineNone;
@@ -221,7 +221,7 @@ namespace DALNELOR.TheThucVanBan
                                     p1.Range.Font.Italic = 1;
                                     // The note size is fixed at 13 or 12 and does not come from
                                     // UserConfig, unlike the other sizes.
-                                    p1.Range.Font.Size = isDangStandard_NghiDinh30 ? 13f : 12f;
+                                    p1.Range.Font.Size = isDangStandard ? 13f : 12f;
                                     ClearRunBold(p1.Range);
                                 }
                                 else
@@ -231,7 +231,7 @@ namespace DALNELOR.TheThucVanBan
                                         // Tên người ký
                                         p1.Range.Font.Bold = 1;
                                         p1.Range.Font.Italic = 0;
-                                        p1.Range.Font.Size = isDangStandard_NghiDinh30 ? UserConfig.FontSize_HD05_PartySignerName : UserConfig.FontSize_ND30_SignerName;
+                                        p1.Range.Font.Size = isDangStandard ? UserConfig.FontSize_HD05_PartySignerName : UserConfig.FontSize_ND30_SignerName;
                                         try
                                         {
                                             // Bold and no-italic are applied again word by word. A
@@ -246,7 +246,7 @@ namespace DALNELOR.TheThucVanBan
                                         // Chức danh người ký: in đậm, không nghiêng
                                         p1.Range.Font.Bold = 1;
                                         p1.Range.Font.Italic = 0;
-                                        p1.Range.Font.Size = isDangStandard_NghiDinh30 ? UserConfig.FontSize_HD05_PartySignerTitle : UserConfig.FontSize_ND30_SignerTitle;
+                                        p1.Range.Font.Size = isDangStandard ? UserConfig.FontSize_HD05_PartySignerTitle : UserConfig.FontSize_ND30_SignerTitle;
                                         try
                                         {
                                             foreach (Range w in p1.Range.Words) { try { w.Font.Bold = 1; w.Font.Italic = 0; } catch { } }

@@ -19,10 +19,10 @@ namespace DALNELOR.TheThucVanBan
 
         // Cached settings
         private static bool _loaded = false;
-        private static float _topCm = 2.0f;
-        private static float _bottomCm = 2.0f;
-        private static float _leftCm = 3.0f;   // v3.1.57: NĐ30 standard left margin = 3.0 cm (DALNELOR policy)
-        private static float _rightCm = 2.0f;
+        private static float _topCm = DEFAULT_TOP;
+        private static float _bottomCm = DEFAULT_BOTTOM;
+        private static float _leftCm = DEFAULT_LEFT;   // NĐ30 standard left margin = 3.0 cm (DALNELOR policy)
+        private static float _rightCm = DEFAULT_RIGHT;
         private static bool _useCustomMargins = true; // Mặc định bật tùy chỉnh và áp dụng mọi lúc
         private static RuleStandard _standard = RuleStandard.ND30; // Mặc định Nghị định 30
         private static bool _kiemTraDuongKe = true;   // Mặc định BẬT kiểm tra đường kẻ lỗi
@@ -244,34 +244,32 @@ namespace DALNELOR.TheThucVanBan
         {
             // Under HD05 the stored value is ignored but the setter still writes the cache, so a
             // value set while HD05 is active shows up once ND30 is selected again.
-            get { EnsureLoaded(); return IsDangStandard ? TOP_MIN : _topCm; } // v3.1.57: HD05 → strict NĐ30 enforced = 2.0 cm
+            get { EnsureLoaded(); return IsDangStandard ? TOP_MIN : _topCm; } // HD05 → strict NĐ30 enforced = 2.0 cm
             set { _topCm = value; }
         }
 
         public static float BottomMarginCm
         {
-            get { EnsureLoaded(); return IsDangStandard ? BOTTOM_MIN : _bottomCm; } // v3.1.57: HD05 → strict NĐ30 enforced = 2.0 cm
+            get { EnsureLoaded(); return IsDangStandard ? BOTTOM_MIN : _bottomCm; } // HD05 → strict NĐ30 enforced = 2.0 cm
             set { _bottomCm = value; }
         }
 
         public static float LeftMarginCm
         {
-            get { EnsureLoaded(); return IsDangStandard ? LEFT_MIN : _leftCm; } // v3.1.57: HD05 → strict NĐ30 enforced = 3.0 cm (DALNELOR policy)
+            get { EnsureLoaded(); return IsDangStandard ? LEFT_MIN : _leftCm; } // HD05 → strict NĐ30 enforced = 3.0 cm (DALNELOR policy)
             set { _leftCm = value; }
         }
 
         public static float RightMarginCm
         {
-            // 1.5 is a literal that equals RIGHT_MIN and DANG_DEFAULT_RIGHT, but is not bound to
-            // them. Changing those constants does not change this value.
-            get { EnsureLoaded(); return IsDangStandard ? 1.5f : _rightCm; } // v3.1.57: HD05 right margin = 1.5 cm (see MIN/MAX constants below)
+            get { EnsureLoaded(); return IsDangStandard ? RIGHT_MIN : _rightCm; } // HD05 right margin = 1.5 cm (see MIN/MAX constants below)
             set { _rightCm = value; }
         }
 
         public static bool UseCustomMargins
         {
             // Under HD05 this always reads false, whatever the stored flag.
-            get { EnsureLoaded(); return IsDangStandard ? false : _useCustomMargins; } // v3.1.57: HD05 → force auto-apply (skip PAGE_MARGIN dialog)
+            get { EnsureLoaded(); return IsDangStandard ? false : _useCustomMargins; } // HD05 → force auto-apply (skip PAGE_MARGIN dialog)
             set { _useCustomMargins = value; }
         }
 

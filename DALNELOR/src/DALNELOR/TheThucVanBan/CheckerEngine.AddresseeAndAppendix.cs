@@ -116,7 +116,7 @@ namespace DALNELOR.TheThucVanBan
                             errors.Add(new ErrorInfo("TEXT", "Kính gửi:", "D_KG02", "Văn bản dạng Tờ trình của Đảng phải dùng từ 'Kính trình:', không dùng 'Kính gửi:'", "Kính trình:", "Kính gửi:", "", -1, -1));
                         }
                         // Kính gửi/trình phải in nghiêng, cỡ chữ 14pt
-                        float szDang = (float)kgRange.Font.Size;
+                        float szDang = kgRange.Font.Size;
                         // Accepts 13.5–15.5pt, so both 14pt and 15pt pass with half a point of
                         // tolerance.
                         if (szDang < 13.5f || szDang > 15.5f)
@@ -125,7 +125,7 @@ namespace DALNELOR.TheThucVanBan
                         }
                         // Word reports mixed italic as a nonzero undefined value, so only a
                         // keyword that is wholly upright is flagged.
-                        if ((int)kgRange.Font.Italic == 0)
+                        if (kgRange.Font.Italic == 0)
                         {
                             errors.Add(new ErrorInfo("FONT", kgText, "D_KG01", $"Từ '{kgText}' trong văn bản Đảng phải in nghiêng theo Hướng dẫn 05-HD/VPTW", "In nghiêng", "In đứng", "", -1, -1));
                         }
@@ -133,17 +133,17 @@ namespace DALNELOR.TheThucVanBan
                     else
                     {
                         // Custom check size: must be between 12.5pt and 14.5pt
-                        float sz = (float)kgRange.Font.Size;
+                        float sz = kgRange.Font.Size;
                         // The half-point margins let 13pt and 14pt pass while 12pt or 15pt fail.
                         if (sz < 12.5f || sz > 14.5f)
                         {
                             errors.Add(new ErrorInfo("FONT", kgText, "KG_SZ01", $"Cụm từ '{kgText}' phải có cỡ chữ từ 13pt đến 14pt", "13-14pt", $"{sz}pt", "", -1, -1));
                         }
-                        if ((int)kgRange.Font.Bold != 0)
+                        if (kgRange.Font.Bold != 0)
                         {
                             errors.Add(new ErrorInfo("FONT", kgText, "KG01", $"Cụm từ '{kgText}' không in đậm (chữ in thường đứng theo mẫu chuẩn)", "In thường đứng (không đậm)", "In đậm", "", -1, -1));
                         }
-                        if ((int)kgRange.Font.Italic != 0)
+                        if (kgRange.Font.Italic != 0)
                         {
                             errors.Add(new ErrorInfo("FONT", kgText, "KG01B", $"Cụm từ '{kgText}' phải in đứng", "In đứng", "In nghiêng", "", -1, -1));
                         }
@@ -235,7 +235,7 @@ namespace DALNELOR.TheThucVanBan
                     float expectedHanging = 53.3f; // 1.88cm
                     try
                     {
-                        float gFont = (float)kinhGuiPara.Range.Font.Size;
+                        float gFont = kinhGuiPara.Range.Font.Size;
                         if (gFont > 8f && gFont < 30f)
                         {
                             // The hanging indent scales with the keyword's font size, e.g. 14pt ×
@@ -390,7 +390,7 @@ namespace DALNELOR.TheThucVanBan
                         }
 
                         // 4. Chữ "Phụ lục" phải in đậm
-                        if ((int)p.Range.Font.Bold == 0)
+                        if (p.Range.Font.Bold == 0)
                         {
                             errors.Add(new ErrorInfo("TEXT", t.Length > 25 ? t.Substring(0, 25) : t, "PL04", "'Phụ lục' chưa in đậm (phải in đậm đứng)", "In đậm (Bold)", "Không in đậm", "", -1, -1));
                         }

@@ -530,9 +530,8 @@ namespace DALNELOR.TheThucVanBan
                 // The bookmark runs from before the page break to the current document end.
                 Range bmRange = doc.Range(insertPos, endPos);
                 Bookmarks bms = doc.Bookmarks;
-                string bmName = "DALNELOR_BANG_LOI";
                 object bmRef = bmRange;
-                bms.Add(bmName, ref bmRef);
+                bms.Add(SUMMARY_BOOKMARK, ref bmRef);
             }
             catch { }
         }

@@ -418,12 +418,12 @@ private static void CheckPageSetup(Document doc, List<ErrorInfo> errors)
             float actualH = isLandscape ? Math.Min(ps.PageWidth, ps.PageHeight) : Math.Max(ps.PageWidth, ps.PageHeight);
             // There are 2.83465 points per millimetre (72 / 25.4), e.g. 595.3pt / 2.83465 =
             // 210.0mm.
-            float mmW = actualW / 2.83465f;
-            float mmH = actualH / 2.83465f;
-            float t_mm = ps.TopMargin / 2.83465f;
-            float b_mm = ps.BottomMargin / 2.83465f;
-            float l_mm = ps.LeftMargin / 2.83465f;
-            float r_mm = ps.RightMargin / 2.83465f;
+            float mmW = actualW / MM_TO_PT;
+            float mmH = actualH / MM_TO_PT;
+            float t_mm = ps.TopMargin / MM_TO_PT;
+            float b_mm = ps.BottomMargin / MM_TO_PT;
+            float l_mm = ps.LeftMargin / MM_TO_PT;
+            float r_mm = ps.RightMargin / MM_TO_PT;
 
             // A4 is accepted within 6mm on each side.
             bool is_A4P = (!isLandscape && Math.Abs(mmW - 210f) <= 6f && Math.Abs(mmH - 297f) <= 6f);

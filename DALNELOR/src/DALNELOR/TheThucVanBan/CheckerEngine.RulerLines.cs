@@ -364,7 +364,7 @@ namespace DALNELOR.TheThucVanBan
                                         }
                                     }
                                     
-                                    if (sh.Left == (float)(int)WdShapePosition.wdShapeCenter)
+                                    if (sh.Left == (float)WdShapePosition.wdShapeCenter)
                                         absoluteLeft = sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage ? (ps.PageWidth - shWidth) / 2 : leftMargin + (contentWidth - shWidth) / 2;
                                     float shCenter = absoluteLeft + shWidth / 2;
                                     // Column 1 is assumed only for short shapes (≤90pt) whose
@@ -461,7 +461,7 @@ namespace DALNELOR.TheThucVanBan
                                     // width 60 give centre 177 and an offset difference of 0, so
                                     // no error.
                                     float shCenter = sh.Left + sh.Width / 2;
-                                    if (sh.Left == (float)(int)WdShapePosition.wdShapeCenter)
+                                    if (sh.Left == (float)WdShapePosition.wdShapeCenter)
                                     {
                                         // Căn giữa theo vị trí tương đối: tâm là tâm của khung tham chiếu
                                         if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)
@@ -619,7 +619,7 @@ namespace DALNELOR.TheThucVanBan
                                     }
 
                                     float rawLeft = sh.Left;
-                                    if (rawLeft == (float)(int)WdShapePosition.wdShapeCenter)
+                                    if (rawLeft == (float)WdShapePosition.wdShapeCenter)
                                     {
                                         // Căn giữa theo vị trí tương đối: quy về mép trái trong khung tham chiếu
                                         if (sh.RelativeHorizontalPosition == WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage)

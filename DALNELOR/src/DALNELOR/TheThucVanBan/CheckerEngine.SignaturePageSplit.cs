@@ -229,7 +229,7 @@ namespace DALNELOR.TheThucVanBan
                     // before the table start. For example, a mark ending at 4800 with the table at
                     // 5050 gives 250, so it is checked. The mark's page is compared with the
                     // table's first page, not its last.
-                    if (tranTrong != null && !isQuyetDinh && (int)signatureTable.Range.Start - (int)tranTrong.Range.End < 300)
+                    if (tranTrong != null && !isQuyetDinh && signatureTable.Range.Start - tranTrong.Range.End < 300)
                     {
                         int tranTrangStart = (int)tranTrong.Range.get_Information(WdInformation.wdActiveEndPageNumber);
                         if (pageStart != tranTrangStart)

@@ -1365,7 +1365,7 @@ namespace DALNELOR.TheThucVanBan
             }
 
             chkKiemTraDuongKe.Checked = UserConfig.KiemTraDuongKe;
-            numSaiSoDuongKe.Value = (decimal)UserConfig.DuongKeSaiSoPercent;
+            numSaiSoDuongKe.Value = UserConfig.DuongKeSaiSoPercent;
             numSaiSoDuongKe.Enabled = chkKiemTraDuongKe.Checked;
             // A stored page-number size of zero or less shows 13 pt instead. Values above 0 still
             // have to lie within 8–24 pt.

@@ -65,8 +65,7 @@ namespace DALNELOR.TheThucVanBan
                 }
 
                 string xml = string.Format("<?xml version=\"1.0\" encoding=\"UTF-8\"?><syncForm xmlns=\"{0}\"></syncForm>", SYNC_NAMESPACE);
-                CustomXMLPart part2 = doc.CustomXMLParts.Add(xml, Type.Missing);
-                return part2;
+                return doc.CustomXMLParts.Add(xml, Type.Missing);
             }
             catch (Exception ex)
             {

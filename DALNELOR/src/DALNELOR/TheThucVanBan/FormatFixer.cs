@@ -1168,13 +1168,13 @@ namespace DALNELOR.TheThucVanBan
                             // For the target paragraph, only its space before and the lines above
                             // its last line are added. The result points at the top of its last
                             // line.
-                            cumulativeBefore += pSpaceBefore + (float)(wCount - 1) * pLh;
+                            cumulativeBefore += pSpaceBefore + (wCount - 1) * pLh;
                             found = true;
                             break;
                         }
                         else
                         {
-                            cumulativeBefore += pSpaceBefore + (float)wCount * pLh + pSpaceAfter;
+                            cumulativeBefore += pSpaceBefore + wCount * pLh + pSpaceAfter;
                         }
                     }
                     // If the target paragraph is not found among the counted paragraphs, the

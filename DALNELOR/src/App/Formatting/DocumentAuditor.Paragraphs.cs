@@ -8,7 +8,7 @@ namespace App.Formatting
     public partial class DocumentAuditor
     {
         // Yazı Tipi Kontrolü
-        private static void CheckBodyFont(Document doc, List<Record> hatalar)
+        private static void CheckBodyFont(Document doc, List<Record> records)
         {
             try
             {
@@ -65,7 +65,7 @@ namespace App.Formatting
                             }
 
                             string ozet = MetniTemizle(paragrafMetni);
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 ozet.Length > 20 ? ozet.Substring(0, 20) : ozet,
                                 StringResources.GetString551(),
@@ -91,7 +91,7 @@ namespace App.Formatting
         }
 
         // Başlık Kontrolleri
-        private static void CheckHeadingParagraphs(Document doc, List<Record> hatalar, string rawText)
+        private static void CheckHeadingParagraphs(Document doc, List<Record> records, string rawText)
         {
             try
             {
@@ -128,7 +128,7 @@ namespace App.Formatting
                         // form gets this extra record.
                         if (metinKucuk.StartsWith(StringResources.GetKeywordText()))
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString554(),
@@ -144,7 +144,7 @@ namespace App.Formatting
                         // 11.5 passes and 11.4 is reported.
                         if (tamPuntol < 11.5f || tamPuntol > 12.5f)
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString557(),
@@ -160,7 +160,7 @@ namespace App.Formatting
                         // mixed text counts as italic.
                         if (paragraph.Range.Font.Italic == 0)
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString557(),
@@ -174,7 +174,7 @@ namespace App.Formatting
                         // Because the test is "not 0", partly bold text is also reported as bold.
                         if (paragraph.Range.Font.Bold != 0)
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString557(),
@@ -195,7 +195,7 @@ namespace App.Formatting
                         // The last 25 characters are shown because the problem is at the end of
                         // the text.
                         string sonKarakterler = metin.Length > 25 ? metin.Substring(metin.Length - 25) : metin;
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             sonKarakterler,
                             StringResources.GetString564(),
@@ -215,7 +215,7 @@ namespace App.Formatting
         }
 
         // Alt Başlık Kontrolleri
-        private static void CheckSubheadingParagraphs(Document doc, List<Record> hatalar, string rawText)
+        private static void CheckSubheadingParagraphs(Document doc, List<Record> records, string rawText)
         {
             try
             {
@@ -248,7 +248,7 @@ namespace App.Formatting
                         // The record is therefore only added for the exact casing.
                         if (metin.StartsWith(StringResources.GetKeywordText()))
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString567(),
@@ -260,7 +260,7 @@ namespace App.Formatting
                         }
                         else if (metin.StartsWith(StringResources.GetString569()))
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString567(),
@@ -274,7 +274,7 @@ namespace App.Formatting
                         if (metin.EndsWith(StringResources.GetString456()))
                         {
                             string sonKarakterler = metin.Length > 25 ? metin.Substring(metin.Length - 25) : metin;
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 sonKarakterler,
                                 StringResources.GetString571(),
@@ -335,7 +335,7 @@ namespace App.Formatting
 
                                 if (!istisnaVar)
                                 {
-                                    hatalar.Add(new Record(
+                                    records.Add(new Record(
                                         StringResources.GetString100(),
                                         baslikMetni.Length > 20 ? baslikMetni.Substring(0, 20) : baslikMetni,
                                         StringResources.GetString588(),
@@ -355,7 +355,7 @@ namespace App.Formatting
                             float tamPuntol = paragraph.Range.Font.Size;
                             if (Math.Abs(tamPuntol - 12f) > 0.5f)
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                     StringResources.GetString554(),
@@ -368,7 +368,7 @@ namespace App.Formatting
 
                             if (paragraph.Range.Font.Bold != 0)
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                     StringResources.GetString564(),
@@ -386,7 +386,7 @@ namespace App.Formatting
                                 break; // italik ise çık
                             }
 
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString557(),
@@ -402,7 +402,7 @@ namespace App.Formatting
                         // then reported after the non-italic case exits.
                         if (paragraph.Range.Font.Bold != 0)
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 metin.Length > 25 ? metin.Substring(0, 25) : metin,
                                 StringResources.GetString594(),
@@ -420,7 +420,7 @@ namespace App.Formatting
                             break;
                         }
 
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             metin.Length > 25 ? metin.Substring(0, 25) : metin,
                             StringResources.GetString594(),
@@ -440,7 +440,7 @@ namespace App.Formatting
         }
 
         // Madde Kontrolleri
-        private static void CheckClauseParagraphs(Document doc, List<Record> hatalar, string rawText)
+        private static void CheckClauseParagraphs(Document doc, List<Record> records, string rawText)
         {
             try
             {
@@ -518,7 +518,7 @@ namespace App.Formatting
                     // the first form while a list heading exists is reported.
                     if (listeBasligiVar && !ikinciTur)
                     {
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             StringResources.GetString602(),
                             StringResources.GetString606(),
@@ -534,7 +534,7 @@ namespace App.Formatting
                     // and 13.4 is reported.
                     if (tamPuntol < 13.5f || tamPuntol > 15.5f)
                     {
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             ikinciTur ? StringResources.GetString604() : StringResources.GetString602(),
                             StringResources.GetString608(),
@@ -547,7 +547,7 @@ namespace App.Formatting
 
                     if (baslikParagraf.Range.Font.Italic == 0)
                     {
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             ikinciTur ? StringResources.GetString604() : StringResources.GetString602(),
                             StringResources.GetString608(),
@@ -576,7 +576,7 @@ namespace App.Formatting
                 {
                     if (icerik.EndsWith(StringResources.GetString456()))
                     {
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             ParagrafMetni.Length > 35 ? ParagrafMetni.Substring(ParagrafMetni.Length - 35) : ParagrafMetni,
                             StringResources.GetString611(),
@@ -599,7 +599,7 @@ namespace App.Formatting
                         // right indent is reported, which is the one that must have exceeded 0.8
                         // cm.
                         float girinti = solCm > 0.8f ? solCm : sagCm;
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString614(),
                             ParagrafMetni.Length > 35 ? ParagrafMetni.Substring(0, 35) : ParagrafMetni,
                             StringResources.GetString615(),
@@ -615,7 +615,7 @@ namespace App.Formatting
                     if (baslikParagraf.Alignment != WdParagraphAlignment.wdAlignParagraphJustify)
                     {
                         string hizalama = DescribeAlignment(baslikParagraf.Alignment);
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             ParagrafMetni.Length > 35 ? ParagrafMetni.Substring(0, 35) : ParagrafMetni,
                             StringResources.GetString619(),
@@ -669,7 +669,7 @@ namespace App.Formatting
                     string maddeMetni = MetniTemizle(madde.Range.Text).Trim();
                     if (maddeMetni.EndsWith(StringResources.GetString456()))
                     {
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             maddeMetni.Length > 35 ? maddeMetni.Substring(maddeMetni.Length - 35) : maddeMetni,
                             StringResources.GetString611(),
@@ -688,7 +688,7 @@ namespace App.Formatting
                     if (baslikGirinti > 0.8f || maddeGirinti > 1.8f)
                     {
                         float girinti = Math.Max(baslikGirinti, maddeGirinti);
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString614(),
                             ParagrafMetni.Length > 35 ? ParagrafMetni.Substring(0, 35) : ParagrafMetni,
                             StringResources.GetString615(),
@@ -705,7 +705,7 @@ namespace App.Formatting
                         madde.Alignment != WdParagraphAlignment.wdAlignParagraphJustify)
                     {
                         string hizalama = DescribeAlignment(baslikParagraf.Alignment);
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             ParagrafMetni.Length > 35 ? ParagrafMetni.Substring(0, 35) : ParagrafMetni,
                             StringResources.GetString619(),
@@ -738,7 +738,7 @@ namespace App.Formatting
                     if (hizalamaHatali)
                     {
                         string hizalama = DescribeAlignment(baslikParagraf.Alignment);
-                        hatalar.Add(new Record(
+                        records.Add(new Record(
                             StringResources.GetString100(),
                             ParagrafMetni.Length > 30 ? ParagrafMetni.Substring(0, 30) : ParagrafMetni,
                             StringResources.GetString619(),
@@ -761,7 +761,7 @@ namespace App.Formatting
                         // not remove it from the rest of the checks.
                         if (!maddeMetni.StartsWith(StringResources.GetString398()) && !maddeMetni.StartsWith(StringResources.GetString399()))
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 maddeMetni.Length > 25 ? maddeMetni.Substring(0, 25) : maddeMetni,
                                 StringResources.GetString627(),
@@ -777,7 +777,7 @@ namespace App.Formatting
                         float girinti = madde.LeftIndent / 28.3465f;
                         if (girinti < 1.4f)
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 maddeMetni.Length > 25 ? maddeMetni.Substring(0, 25) : maddeMetni,
                                 StringResources.GetString630(),
@@ -792,7 +792,7 @@ namespace App.Formatting
                         {
                             if (!maddeMetni.EndsWith(StringResources.GetString452()))
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     maddeMetni.Length > 25 ? maddeMetni.Substring(maddeMetni.Length - 25) : maddeMetni,
                                     StringResources.GetString633(),
@@ -805,7 +805,7 @@ namespace App.Formatting
                         }
                         else if (!maddeMetni.EndsWith(StringResources.GetString456()))
                         {
-                            hatalar.Add(new Record(
+                            records.Add(new Record(
                                 StringResources.GetString100(),
                                 maddeMetni.Length > 25 ? maddeMetni.Substring(maddeMetni.Length - 25) : maddeMetni,
                                 StringResources.GetString615(),
@@ -843,7 +843,7 @@ namespace App.Formatting
             }
         }
 
-        private static void CheckTitleParagraphs(Document doc, List<Record> hatalar, string rawText)
+        private static void CheckTitleParagraphs(Document doc, List<Record> records, string rawText)
         {
             try
             {
@@ -879,7 +879,7 @@ namespace App.Formatting
                         {
                             if (ParagrafMetni.StartsWith(StringResources.GetString666()))
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     ParagrafMetni.Length > 20 ? ParagrafMetni.Substring(0, 20) : ParagrafMetni,
                                     StringResources.GetString668(),
@@ -893,7 +893,7 @@ namespace App.Formatting
                             // Title paragraphs must be centred. Any other alignment is reported.
                             if (paragraph.Alignment != WdParagraphAlignment.wdAlignParagraphCenter)
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     ParagrafMetni.Length > 25 ? ParagrafMetni.Substring(0, 25) : ParagrafMetni,
                                     StringResources.GetString670(),
@@ -906,7 +906,7 @@ namespace App.Formatting
 
                             if (ParagrafMetni.Contains(StringResources.GetString295()))
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     ParagrafMetni.Length > 25 ? ParagrafMetni.Substring(0, 25) : ParagrafMetni,
                                     StringResources.GetString672(),
@@ -921,7 +921,7 @@ namespace App.Formatting
                             // bold titles pass.
                             if (paragraph.Range.Font.Bold == 0)
                             {
-                                hatalar.Add(new Record(
+                                records.Add(new Record(
                                     StringResources.GetString100(),
                                     ParagrafMetni.Length > 25 ? ParagrafMetni.Substring(0, 25) : ParagrafMetni,
                                     StringResources.GetString675(),
@@ -949,7 +949,7 @@ namespace App.Formatting
                                         break;
                                     }
 
-                                    hatalar.Add(new Record(
+                                    records.Add(new Record(
                                         StringResources.GetString100(),
                                         sonrakiMetin.Length > 30 ? sonrakiMetin.Substring(0, 30) : sonrakiMetin,
                                         StringResources.GetString678(),

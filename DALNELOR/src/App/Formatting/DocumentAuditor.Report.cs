@@ -177,12 +177,12 @@ namespace App.Formatting
                     catch { }
 
                     // 截取过长文本
-                    string shortName = TruncateText(r.Value4(), 80);
-                    string shortFile = TruncateText(r.Value5(), 60);
-                    string shortBasis = TruncateText(r.Value6(), 60);
+                    string shortName = TruncateText(r.Desc(), 80);
+                    string shortFile = TruncateText(r.Expected(), 60);
+                    string shortBasis = TruncateText(r.Actual(), 60);
 
                     table.Cell(ri, 1).Range.Text = (i + 1).ToString();
-                    table.Cell(ri, 2).Range.Text = r.Value3();
+                    table.Cell(ri, 2).Range.Text = r.Code();
                     table.Cell(ri, 3).Range.Text = shortName;
                     table.Cell(ri, 4).Range.Text = shortFile;
                     table.Cell(ri, 5).Range.Text = shortBasis;
@@ -196,9 +196,9 @@ namespace App.Formatting
                     // 类型标签加粗着色
                     Word.Range typeRng = table.Cell(ri, 2).Range;
                     typeRng.Font.Bold = 1;
-                    // Records whose Value1 is one of the three configured categories get red; all
+                    // Records whose Type is one of the three configured categories get red; all
                     // others get the colour value 0xC80000.
-                    if (r.Value1() == StringResources.CategoryPrimary() || r.Value1() == StringResources.CategorySecondary() || r.Value1() == StringResources.CategoryTertiary())
+                    if (r.Type() == StringResources.CategoryPrimary() || r.Type() == StringResources.CategorySecondary() || r.Type() == StringResources.CategoryTertiary())
                         typeRng.Font.Color = Word.WdColor.wdColorRed;
                     else
                         typeRng.Font.Color = (Word.WdColor)0xC80000;
@@ -276,7 +276,7 @@ namespace App.Formatting
         {
             public List<Tuple<int, int>> Ranges;
 
-            public bool Contains2(int position)
+            public bool Contains(int position)
             {
                 for (int i = 0; i < Ranges.Count; i++)
                 {
@@ -290,7 +290,7 @@ namespace App.Formatting
         {
             public List<Tuple<int, int>> Ranges;
 
-            public bool Contains3(int position)
+            public bool Contains(int position)
             {
                 for (int i = 0; i < Ranges.Count; i++)
                 {

@@ -25,7 +25,7 @@ namespace App.Formatting
         /// Every margin-to-points property multiplies a millimetre value by this number, 2.83465,
         /// rather than a centimetre value.
         /// </summary>
-        public const float PointsPerCentimeter = 2.83465f;
+        public const float PointsPerMillimeter = 2.83465f;
         /// <summary>
         /// The Min and Max pairs are inclusive bounds, shared by ValidateMargins and by the range
         /// checks in LoadFromRegistry.

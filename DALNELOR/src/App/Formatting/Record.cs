@@ -4,72 +4,72 @@ namespace App.Formatting {
     /// to empty text.
     /// </summary>
     public class Record {
-        private string value1;
-    private string value2;
-    private string value3;
-    private string value4;
-    private string value5;
-    private string value6;
-    private string value7;
+        private string type;
+    private string target;
+    private string code;
+    private string desc;
+    private string expected;
+    private string actual;
+    private string location;
     /// <summary>
     /// Each value is read and written through a pair of overloaded methods with the same name, so
-    /// callers call Value1() and Value1(x) rather than using property syntax.
+    /// callers call Type() and Type(x) rather than using property syntax.
     /// </summary>
-    public string Value1() {
-        return value1;
+    public string Type() {
+        return type;
     }
-    public void Value1(string value) {
-        value1 = value;
+    public void Type(string value) {
+        type = value;
     }
-    public string Value2() {
-        return value2;
+    public string Target() {
+        return target;
     }
-    public void Value2(string value) {
-        value2 = value;
+    public void Target(string value) {
+        target = value;
     }
-    public string Value3() {
-        return value3;
+    public string Code() {
+        return code;
     }
-    public void Value3(string value) {
-        value3 = value;
+    public void Code(string value) {
+        code = value;
     }
-    public string Value4() {
-        return value4;
+    public string Desc() {
+        return desc;
     }
-    public void Value4(string value) {
-        value4 = value;
+    public void Desc(string value) {
+        desc = value;
     }
-    public string Value5() {
-        return value5;
+    public string Expected() {
+        return expected;
     }
-    public void Value5(string value) {
-        value5 = value;
+    public void Expected(string value) {
+        expected = value;
     }
-    public string Value6() {
-        return value6;
+    public string Actual() {
+        return actual;
     }
-    public void Value6(string value) {
-        value6 = value;
+    public void Actual(string value) {
+        actual = value;
     }
-    public string Value7() {
-        return value7;
+    public string Location() {
+        return location;
     }
-    public void Value7(string value) {
-        value7 = value;
+    public void Location(string value) {
+        location = value;
     }
 
     /// <summary>
     /// Arguments are stored as given. Null is not rejected, so only omitted optional values are
     /// guaranteed to be empty.
     /// </summary>
-    public Record(string first, string second, string third, string fourth, string fifth = "", string sixth = "", string seventh = "") {
-Value1(first);
-this.Value2(second);
-this.Value3(third);
-this.Value4(fourth);
-this.Value5(fifth);
-this.Value6(sixth);
-this.Value7(seventh);
+    public Record(string type, string target, string code, string desc, string expected = "", string actual = "", string location = "") {
+Type(type);
+this.Target(target);
+this.Code(code);
+this.Desc(desc);
+this.Expected(expected);
+this.Actual(actual);
+this.Location(location);
     }
   }
 }

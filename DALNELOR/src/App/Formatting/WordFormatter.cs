@@ -16,9 +16,9 @@ namespace App.Formatting
     public partial class WordFormatter
     {
         /// <summary>
-        /// Points per centimetre, 72 / 2.54; for example 1.5 cm is about 42.52 points.
+        /// Points per millimetre, 72 / 25.4; for example 15 mm (1.5 cm) is about 42.52 points.
         /// </summary>
-        public const float CentimetersToPoints = 2.83465f;
+        public const float MillimetersToPoints = 2.83465f;
         public static bool LayoutFitted;
 
         public static int FormatDocument(Word.Document document)
@@ -237,7 +237,7 @@ namespace App.Formatting
                             changed = true;
                         }
                     }
-                    // 1.5 cm in points (1.5 × 2.83465 ≈ 42.52), the left indent every list item
+                    // 1.5 cm in points (15 mm × 2.83465 ≈ 42.52), the left indent every list item
                     // receives.
                     float itemIndent = 42.519753f;
                     for (int m = 0; m < items.Count; m++)
@@ -866,103 +866,103 @@ namespace App.Formatting
         }
 
         /// <summary>
-        /// The MatchesRule methods test a Record's Value3 and Value4 text against resource strings;
-        /// a null Value3 is treated as the default string and a null Value4 never matches.
+        /// The MatchesRule methods test a Record's Code and Desc text against resource strings;
+        /// a null Code is treated as the default string and a null Desc never matches.
         /// </summary>
         private static bool MatchesRule1(Record record)
         {
-            return record.Value4() != null && record.Value4().Contains(StringResources.GetString963());
+            return record.Desc() != null && record.Desc().Contains(StringResources.GetString963());
         }
 
         private static bool MatchesRule2(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString318(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString318(), StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool MatchesRule3(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()) == StringResources.GetString415() || (record.Value4() != null && record.Value4().Contains(StringResources.GetString343()));
+            return (record.Code() ?? StringResources.GetDefaultString()) == StringResources.GetString415() || (record.Desc() != null && record.Desc().Contains(StringResources.GetString343()));
         }
 
         private static bool MatchesRule4(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetPrefixString()) || (record.Value4() != null && record.Value4().Contains(StringResources.GetString964()) && record.Value4().Contains(StringResources.GetString965()));
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetPrefixString()) || (record.Desc() != null && record.Desc().Contains(StringResources.GetString964()) && record.Desc().Contains(StringResources.GetString965()));
         }
 
         private static bool MatchesRule5(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetPrefixString()) || (record.Value4() != null && record.Value4().Contains(StringResources.GetString964()) && record.Value4().Contains(StringResources.GetString965()));
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetPrefixString()) || (record.Desc() != null && record.Desc().Contains(StringResources.GetString964()) && record.Desc().Contains(StringResources.GetString965()));
         }
 
         private static bool MatchesRule6(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString966()) || (record.Value4() != null && record.Value4().Contains(StringResources.GetString967()) && record.Value4().Contains(StringResources.GetString965()));
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString966()) || (record.Desc() != null && record.Desc().Contains(StringResources.GetString967()) && record.Desc().Contains(StringResources.GetString965()));
         }
 
         private static bool MatchesRule7(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString966()) || (record.Value4() != null && record.Value4().Contains(StringResources.GetString967()) && record.Value4().Contains(StringResources.GetString965()));
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString966()) || (record.Desc() != null && record.Desc().Contains(StringResources.GetString967()) && record.Desc().Contains(StringResources.GetString965()));
         }
 
         private static bool MatchesRule8(Record record)
         {
-            // Only records whose Value3 or Value1 equals the given resource strings, and that have
-            // a Value4, can match.
-            if ((record.Value3() == StringResources.GetString81() || record.Value1() == StringResources.GetString133()) && record.Value4() != null)
+            // Only records whose Code or Type equals the given resource strings, and that have
+            // a Desc, can match.
+            if ((record.Code() == StringResources.GetString81() || record.Type() == StringResources.GetString133()) && record.Desc() != null)
             {
-                return record.Value4().Contains(StringResources.GetString968()) || record.Value4().Contains(StringResources.GetString969()) || record.Value4().Contains(StringResources.GetString970()) || record.Value4().Contains(StringResources.GetString971());
+                return record.Desc().Contains(StringResources.GetString968()) || record.Desc().Contains(StringResources.GetString969()) || record.Desc().Contains(StringResources.GetString970()) || record.Desc().Contains(StringResources.GetString971());
             }
             return false;
         }
 
         private static bool MatchesRule9(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString972(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString973(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString972(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString973(), StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool MatchesRule10(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString974(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString975(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString976(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString977(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString978(), StringComparison.OrdinalIgnoreCase) || (record.Value4() != null && record.Value4().Contains(StringResources.GetString979()));
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString974(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString975(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString976(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString977(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString978(), StringComparison.OrdinalIgnoreCase) || (record.Desc() != null && record.Desc().Contains(StringResources.GetString979()));
         }
 
         private static bool MatchesRule11(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString980(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString980(), StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool MatchesRule12(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString981(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString981(), StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool MatchesRule13(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString982(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString983(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString984(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString982(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString983(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString984(), StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool MatchesRule14(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString985());
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString985());
         }
 
         private static bool MatchesRule15(Record record)
         {
-            return record.Value3() == StringResources.GetString91() || (record.Value4() != null && (record.Value4().Contains(StringResources.GetString986()) || record.Value4().Contains(StringResources.GetString987())));
+            return record.Code() == StringResources.GetString91() || (record.Desc() != null && (record.Desc().Contains(StringResources.GetString986()) || record.Desc().Contains(StringResources.GetString987())));
         }
 
         private static bool MatchesRule16(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()) == StringResources.GetString415() || (record.Value4() != null && record.Value4().Contains(StringResources.GetString343()));
+            return (record.Code() ?? StringResources.GetDefaultString()) == StringResources.GetString415() || (record.Desc() != null && record.Desc().Contains(StringResources.GetString343()));
         }
 
         private static bool MatchesRule17(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString988(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString989(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString988(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString989(), StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool MatchesRule18(Record record)
         {
-            return (record.Value3() ?? StringResources.GetDefaultString()).Equals(StringResources.GetString494(), StringComparison.OrdinalIgnoreCase) || (record.Value3() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString982(), StringComparison.OrdinalIgnoreCase);
+            return (record.Code() ?? StringResources.GetDefaultString()).Equals(StringResources.GetString494(), StringComparison.OrdinalIgnoreCase) || (record.Code() ?? StringResources.GetDefaultString()).StartsWith(StringResources.GetString982(), StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -462,17 +462,17 @@ namespace App.Formatting
                         Range selRange = wordApp.Selection.Range;
 
                         ContentControl cc = doc.ContentControls.Add(WdContentControlType.wdContentControlText, selRange);
-                        cc.Title = selected.Number;
-                        // The Tag and the XPath use the candidate's Prefix, so the control binds
+                        cc.Title = selected.Title;
+                        // The Tag and the XPath use the candidate's Id, so the control binds
                         // to a Field whose Name equals it. No Field is created here.
-                        cc.Tag = selected.Prefix;
+                        cc.Tag = selected.Id;
 
-                        string xpath = string.Format("/default:DocumentData/default:Field[default:Name='{0}']/default:Value", selected.Prefix);
+                        string xpath = string.Format("/default:DocumentData/default:Field[default:Name='{0}']/default:Value", selected.Id);
                         string prefixMappingXml = string.Format("xmlns:default='{0}'", SyncNamespaceUri);
                         cc.XMLMapping.SetMapping(xpath, prefixMappingXml, xmlPart);
 
                         if (wordApp != null)
-                            wordApp.StatusBar = "Aldevex: тег " + selected.Number + " назначен (старый тег)";
+                            wordApp.StatusBar = "Aldevex: тег " + selected.Title + " назначен (старый тег)";
                     }
                 }
             }

@@ -13,7 +13,6 @@ namespace DALNELOR.TheThucVanBan
     // ================================================================
     //  CHECKER ENGINE
     // ================================================================
-    // ==================== checker_engine.cs ====================
     // Class chứa toàn bộ logic check tài liệu.
     // ============================================================
     //  Checker Engine: class chứa toàn bộ logic kiểm tra thể thức

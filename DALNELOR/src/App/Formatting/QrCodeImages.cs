@@ -59,7 +59,7 @@ namespace App.Formatting
         }
 
         /// <summary>Writes a QR PNG to a temporary file, downloaded or drawn locally; returns the path.</summary>
-        public static string GetQrImagePath(string data, float sizeMm = 3f)
+        public static string GetQrImagePath(string data, float sizeCm = 3f)
         {
             // A fresh GUID makes the temp file name unique per call, so concurrent inserts do not
             // collide.
@@ -82,7 +82,7 @@ namespace App.Formatting
             }
             catch { }
             // A failed download can leave a partial file, so the local PNG overwrites the path in
-            // that case. The sizeMm argument is not used in this method.
+            // that case. The sizeCm argument is not used in this method.
             if (!fromWeb || !System.IO.File.Exists(path))
             {
                 // fallback: draw the pattern locally
@@ -94,7 +94,7 @@ namespace App.Formatting
             return path;
         }
 
-        public static void InsertQrIntoWord(Microsoft.Office.Interop.Word.Application app, string data, float sizeMm = 3f, bool floating = false)
+        public static void InsertQrIntoWord(Microsoft.Office.Interop.Word.Application app, string data, float sizeCm = 3f, bool floating = false)
         {
             if (app == null || app.Documents.Count == 0)
             {
@@ -105,11 +105,11 @@ namespace App.Formatting
             string p = null;
             try
             {
-                p = GetQrImagePath(data, sizeMm);
+                p = GetQrImagePath(data, sizeCm);
                 if (!System.IO.File.Exists(p)) { System.Windows.Forms.MessageBox.Show(StringResources.aax(), StringResources.kW(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error); return; }
                 var doc = app.ActiveDocument;
-                // 1 mm is about 2.83465 pt (72/25.4), so the default 3 mm gives about 8.5 pt.
-                float sizePt = sizeMm * 28.3465f;
+                // 1 cm is about 28.3465 pt (72/2.54), so the default 3 cm gives about 85 pt.
+                float sizePt = sizeCm * 28.3465f;
                 if (floating)
                 {
                     // The floating picture is placed at the top-right corner inside the margins:

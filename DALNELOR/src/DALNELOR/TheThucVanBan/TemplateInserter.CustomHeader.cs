@@ -433,7 +433,7 @@ namespace DALNELOR.TheThucVanBan
                 string locStr = string.IsNullOrEmpty(location) ? "..." : location;
                 // Uses the local clock when the header is inserted. The day is zero-padded, and the
                 // month only for January and February, so day 5 prints as "05".
-                c22.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", locStr, now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
+                c22.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", locStr, now.Day, MonthText(now.Month), now.Year);
                 c22.Range.Font.Name = "Times New Roman";
                 c22.Range.Font.Size = locationSize;
                 c22.Range.Font.Italic = 1;

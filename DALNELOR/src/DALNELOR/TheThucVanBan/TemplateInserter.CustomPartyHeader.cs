@@ -186,7 +186,7 @@ namespace DALNELOR.TheThucVanBan
                 // the month only for January and February, so day 5 of month 3 reads "ngày 05 tháng 3".
                 DateTime now = DateTime.Now;
                 string finalLocation = string.IsNullOrEmpty(location) ? "..." : location;
-                cellRight2.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", finalLocation, now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
+                cellRight2.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", finalLocation, now.Day, MonthText(now.Month), now.Year);
                 cellRight2.Range.Font.Name = "Times New Roman";
                 cellRight2.Range.Font.Size = locationSize;
                 cellRight2.Range.Font.Italic = 1;

@@ -359,7 +359,7 @@ namespace DALNELOR.TheThucVanBan
                 DateTime now = DateTime.Now;
                 // Example: location X on the 5th of March gives "X, ngày 05 tháng 3 năm" followed
                 // by the four-digit year; only January and February get a zero.
-                cellR2.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", locationText, now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
+                cellR2.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", locationText, now.Day, MonthText(now.Month), now.Year);
                 cellR2.Range.Font.Name = "Times New Roman"; cellR2.Range.Font.Size = UserConfig.FontSize_ND30_LocationDate; cellR2.Range.Font.Italic = 1; cellR2.Range.Font.Bold = 0;
                 ClearRunBold(cellR2.Range); // KHÔNG ĐƯỢC ĐẬM
                 foreach (Paragraph p in cellR2.Range.Paragraphs)

@@ -329,7 +329,7 @@ namespace DALNELOR.TheThucVanBan
                 DateTime now = DateTime.Now;
                 // The date is the local date at insertion time, with the day padded to two digits
                 // and the month only for January and February, for example 5 March gives "ngày 05 tháng 3".
-                cell3.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", location, now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
+                cell3.Range.Text = string.Format("{0}, ngày {1:D2} tháng {2} năm {3}", location, now.Day, MonthText(now.Month), now.Year);
                 cell3.Range.Font.Name = "Times New Roman";
                 cell3.Range.Font.Size = UserConfig.FontSize_HD05_LocationDate;
                 cell3.Range.Font.Italic = 1;

@@ -292,7 +292,7 @@ namespace DALNELOR.TheThucVanBan
                 DateTime now = DateTime.Now;
                 // D2 pads the day, and the month only for January and February, so 5 March gives
                 // "ngày 05 tháng 3". The date comes from the local clock.
-                c12.Range.Text = string.Format("..., ngày {0:D2} tháng {1} năm {2}", now.Day, (now.Month <= 2 ? now.Month.ToString("D2") : now.Month.ToString()), now.Year);
+                c12.Range.Text = string.Format("..., ngày {0:D2} tháng {1} năm {2}", now.Day, MonthText(now.Month), now.Year);
                 c12.Range.Font.Name = "Times New Roman";
                 c12.Range.Font.Size = 12f;
                 c12.Range.Font.Italic = 1;

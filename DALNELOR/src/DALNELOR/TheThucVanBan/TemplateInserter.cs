@@ -396,6 +396,15 @@ namespace DALNELOR.TheThucVanBan
             catch { }
         }
 
+        /// <summary>
+        /// The month as a date line writes it: January and February get a leading zero
+        /// ("tháng 02"), the other months none ("tháng 3").
+        /// </summary>
+        private static string MonthText(int month)
+        {
+            return month <= 2 ? month.ToString("D2") : month.ToString();
+        }
+
         public static void FormatDateCell(Cell cell)
         {
             if (cell == null) return;

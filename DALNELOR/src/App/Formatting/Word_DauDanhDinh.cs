@@ -316,6 +316,24 @@ using Microsoft.Office.Interop.Word;
             private const float PointsPerMillimeter = 2.83465f;
 
             /// <summary>
+            /// The shape is anchored at the cursor's paragraph and placed at page-relative
+            /// coordinates on that page. Left and Top are set again after the relative positions,
+            /// since Word recomputes them when those change.
+            /// </summary>
+            private static Microsoft.Office.Interop.Word.Shape AddBoxAtCursor(Microsoft.Office.Interop.Word.Document doc, Microsoft.Office.Interop.Word.Selection selection, float left, float top, float width, float height)
+            {
+                object anchor = selection.Range;
+                Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
+                    (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
+                    left, top, width, height, ref anchor);
+                shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+                shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+                shape.Left = left;
+                shape.Top = top;
+                return shape;
+            }
+
+            /// <summary>
             /// Red-bordered stamp, 36 by 8.5 mm, with 13 pt bold red upper-case text centred
             /// inside.
             /// </summary>
@@ -343,17 +361,7 @@ using Microsoft.Office.Interop.Word;
                     float width = 36.0f * 2.83465f; 
                     float height = 8.5f * 2.83465f; 
 
-                    Microsoft.Office.Interop.Word.Shapes shapes = doc.Shapes;
-                    // The shape is anchored at the cursor's paragraph and placed at page-relative
-                    // coordinates on that page.
-                    object anchor = selection.Range;
-                    Microsoft.Office.Interop.Word.Shape shape = shapes.AddShape(
-                        (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
-                        left, top, width, height, ref anchor);
-                    shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-                    shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
-                    shape.Left = left;
-                    shape.Top = top;
+                    Microsoft.Office.Interop.Word.Shape shape = AddBoxAtCursor(doc, selection, left, top, width, height);
 
                     shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare; 
                     // Solid() is called before the colour is set, so the white fill is opaque and
@@ -415,15 +423,7 @@ using Microsoft.Office.Interop.Word;
                     float width = 32.0f * 2.83465f; 
                     float height = 8.5f * 2.83465f;
 
-                    Microsoft.Office.Interop.Word.Shapes shapes = doc.Shapes;
-                    object anchor = selection.Range;
-                    Microsoft.Office.Interop.Word.Shape shape = shapes.AddShape(
-                        (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
-                        left, top, width, height, ref anchor);
-                    shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-                    shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
-                    shape.Left = left;
-                    shape.Top = top;
+                    Microsoft.Office.Interop.Word.Shape shape = AddBoxAtCursor(doc, selection, left, top, width, height);
 
                     shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
                     shape.Fill.Solid();
@@ -475,15 +475,7 @@ using Microsoft.Office.Interop.Word;
                     float width = 45.0f * 2.83465f; 
                     float height = 8.5f * 2.83465f;
 
-                    Microsoft.Office.Interop.Word.Shapes shapes = doc.Shapes;
-                    object anchor = selection.Range;
-                    Microsoft.Office.Interop.Word.Shape shape = shapes.AddShape(
-                        (int)Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 
-                        left, top, width, height, ref anchor);
-                    shape.RelativeHorizontalPosition = Microsoft.Office.Interop.Word.WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-                    shape.RelativeVerticalPosition = Microsoft.Office.Interop.Word.WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
-                    shape.Left = left;
-                    shape.Top = top;
+                    Microsoft.Office.Interop.Word.Shape shape = AddBoxAtCursor(doc, selection, left, top, width, height);
 
                     shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
                     shape.Fill.Solid();

@@ -16,6 +16,22 @@ namespace DALNELOR.TheThucVanBan
         private const float MM_TO_PT = 2.83465f;
 
         /// <summary>
+        /// Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang.
+        /// Left and Top are set again after the relative positions, since Word recomputes them
+        /// when those change.
+        /// </summary>
+        private static Microsoft.Office.Interop.Word.Shape AddBoxAtCursor(Microsoft.Office.Interop.Word.Document doc, Microsoft.Office.Interop.Word.Selection sel, float left, float top, float width, float height)
+        {
+            object anchor = sel.Range;
+            Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(1, left, top, width, height, ref anchor);
+            shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
+            shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
+            shape.Left = left;
+            shape.Top = top;
+            return shape;
+        }
+
+        /// <summary>
         /// Cơ chế chèn Độ khẩn dưới dạng khung văn bản nổi (Floating TextFrame)
         /// tại vị trí con trỏ hiện tại trên trang.
         /// </summary>
@@ -41,14 +57,7 @@ namespace DALNELOR.TheThucVanBan
                 float boxWidth = 36.0f * MM_TO_PT;    // 36 mm -> 102.047 pt
                 float boxHeight = 8.5f * MM_TO_PT;    // 8.5 mm -> 24.095 pt
 
-                // Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang
-                object anchor = sel.Range;
-                Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
-                    1, posX, posY, boxWidth, boxHeight, ref anchor);
-                shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-                shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
-                shape.Left = posX;
-                shape.Top = posY;
+                Microsoft.Office.Interop.Word.Shape shape = AddBoxAtCursor(doc, sel, posX, posY, boxWidth, boxHeight);
                 
                 // Chế độ bao chữ dạng khung vuông (wdWrapSquare = 0)
                 shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
@@ -124,14 +133,7 @@ namespace DALNELOR.TheThucVanBan
                 float boxWidth = 32.0f * MM_TO_PT;    // 32 mm -> 90.709 pt
                 float boxHeight = 8.5f * MM_TO_PT;    // 8.5 mm -> 24.095 pt
 
-                // Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang
-                object anchor = sel.Range;
-                Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
-                    1, posX, posY, boxWidth, boxHeight, ref anchor);
-                shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-                shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
-                shape.Left = posX;
-                shape.Top = posY;
+                Microsoft.Office.Interop.Word.Shape shape = AddBoxAtCursor(doc, sel, posX, posY, boxWidth, boxHeight);
                 
                 // Chế độ bao chữ dạng khung vuông (wdWrapSquare = 0)
                 shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;
@@ -194,14 +196,7 @@ namespace DALNELOR.TheThucVanBan
                 float boxWidth = 45.0f * MM_TO_PT;    // 45 mm -> 127.559 pt
                 float boxHeight = 8.5f * MM_TO_PT;    // 8.5 mm -> 24.095 pt
 
-                // Thêm Shape loại 1 (msoShapeRectangle), neo tại đoạn có con trỏ, tọa độ tính theo trang
-                object anchor = sel.Range;
-                Microsoft.Office.Interop.Word.Shape shape = doc.Shapes.AddShape(
-                    1, posX, posY, boxWidth, boxHeight, ref anchor);
-                shape.RelativeHorizontalPosition = WdRelativeHorizontalPosition.wdRelativeHorizontalPositionPage;
-                shape.RelativeVerticalPosition = WdRelativeVerticalPosition.wdRelativeVerticalPositionPage;
-                shape.Left = posX;
-                shape.Top = posY;
+                Microsoft.Office.Interop.Word.Shape shape = AddBoxAtCursor(doc, sel, posX, posY, boxWidth, boxHeight);
                 
                 // Chế độ bao chữ dạng khung vuông (wdWrapSquare = 0)
                 shape.WrapFormat.Type = Microsoft.Office.Interop.Word.WdWrapType.wdWrapSquare;

@@ -341,9 +341,7 @@ namespace App.Formatting
 
                         // Bước 4: Ghi text mới (Sẽ thay thế tự nhiên đoạn văn chứ không mất chữ)
                         string header = p + GetFormattedNumber(s, tIdx) + suf;
-                        
-                        // Ghép với văn bản (TrimStart để không dính dấu cách/tab từ câu cũ của Word)
-                        int lead = oldTxt.Length - cleaned.TrimStart().Length;
+                        int lead = oldTxt.Length - cleaned.Length;
 
                         // Only the leading whitespace is deleted and the header is inserted before
                         // the remaining content, so character formatting, fields and pictures stay.

@@ -103,6 +103,10 @@ namespace Microsoft.Office.Interop.Word
         public void Replace(int s, int e, string text, Range origin)
         {
             s = Clamp(s); e = Clamp(e);
+            // Other ranges that hold all of the replaced text hold its replacement, as in Word.
+            var holders = new List<Tuple<Range, int, int>>();
+            foreach (var w in ranges) { Range r; if (s < e && w.TryGetTarget(out r) && r != origin && r.start <= s && r.end >= e) holders.Add(Tuple.Create(r, r.start, r.end)); }
+            int before = Text.Length;
             // Formatting of the replaced text is kept from its first character.
             CharFormat keep = s < e && s < Chars.Count ? Chars[s] : null;
             Delete(s, e);
@@ -112,6 +116,7 @@ namespace Microsoft.Office.Interop.Word
                 for (int i = s; i < s + text.Length && i < Chars.Count; i++) Chars[i] = keep;
             }
             else Insert(s, text, origin);
+            foreach (var h in holders) { h.Item1.start = h.Item2; h.Item1.end = h.Item3 + Text.Length - before; }
         }
 
         /// <summary>Start of the paragraph that holds pos.</summary>

@@ -24,6 +24,36 @@ namespace DALNELOR.Tests
         }
 
         [Fact]
+        public void ChuyenMaGiuChuDamChuHoaVaDauTrangChanTrang()
+        {
+            // "Sở Tư pháp" in .VnTime with "Tư" in bold, a heading in the capitals-only .VnTimeH,
+            // a .VnTime header and a VNI-Times footer.
+            var a = new AddIn("Së T\u00ad ph¸p", "céng hßa");
+            a.Doc.Paragraphs[1].Range.Font.Name = ".VnTime";
+            a.Doc.Range(3, 6).Font.Bold = 1;
+            a.Doc.Paragraphs[2].Range.Font.Name = ".VnTimeH";
+            var sec = a.Doc.Sections[1];
+            sec.Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text = "Së T\u00ad ph¸p";
+            sec.Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Font.Name = ".VnTime";
+            sec.Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text = "Trang cuoái";
+            sec.Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Font.Name = "VNI-Times";
+            a.Click("btnChuyenMa");
+            Assert.Equal(new[] { 0, 0, 0, -1, -1, -1, 0, 0, 0, 0 }, a.Doc.Paragraphs[1].Range.Characters.Cast<Word.Range>().Select(c => c.Font.Bold).Take(10));
+            Assert.Equal("Sở Tư pháp\rCỘNG HÒA\r", a.Text);
+            Assert.Equal("Sở Tư pháp", sec.Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text.TrimEnd('\r'));
+            Assert.Equal("Trang cuối", sec.Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text.TrimEnd('\r'));
+
+            // The same paragraph, selected.
+            var b = new AddIn("Së T\u00ad ph¸p");
+            b.Doc.Paragraphs[1].Range.Font.Name = ".VnTime";
+            b.Doc.Range(3, 6).Font.Bold = 1;
+            b.Doc.Range(0, 10).Select();
+            b.Click("btnChuyenMa");
+            Assert.Equal("Sở Tư pháp\r", b.Text);
+            Assert.Equal(-1, b.Doc.Range(3, 6).Font.Bold);
+        }
+
+        [Fact]
         public void ChuaKichHoatThiMoFormKichHoatVaKhongChuyenMa()
         {
             var a = new AddIn("C\u00ebng ho\u00b5");

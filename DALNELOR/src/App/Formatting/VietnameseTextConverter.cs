@@ -148,11 +148,29 @@ namespace App.Formatting
             string f = (w ?? StringResources.A()).ToLower().Trim();
             // This font family is checked first, so a name matching both families converts char by
             // char.
+            // A name of this family ending in "h" is a capitals-only font, which shows every letter
+            // as a capital.
             if (f.StartsWith(StringResources.YN()) || f.Contains(StringResources.py()) || f.Contains(StringResources.Yn()))
-                return ConvertCharacters(v);
+                return f.StartsWith(StringResources.YN()) && f.EndsWith("h") ? ConvertCharacters(v).ToUpper() : ConvertCharacters(v);
             if (f.StartsWith(StringResources.YO()) || f.Contains(StringResources.Yo()))
                 return ReplaceWords(v);
             return v.Normalize(NormalizationForm.FormC);
+        }
+
+        /// <summary>
+        /// Converts the range one word at a time with the font name in w, so bold and italic words
+        /// inside it keep their formatting.
+        /// </summary>
+        private static void ConvertWords(Microsoft.Office.Interop.Word.Range r, string w)
+        {
+            var words = r.Words;
+            // From the last word back, so a word that gets shorter does not move those still to come.
+            for (int i = words.Count; i >= 1; i--)
+            {
+                var word = words[i];
+                var orig = word.Text; var conv = ConvertText(orig, w);
+                if (conv != orig) word.Text = conv;
+            }
         }
 
         /// <summary>
@@ -181,11 +199,10 @@ namespace App.Formatting
                     // The font name is read before the text is replaced. Writing Text can reset
                     // the run's formatting, and the detection depends on the legacy font.
                     var detected = sel.Font.Name;
-                    var text = ConvertText(sel.Text, detected);
-                    // Writing Text replaces the whole selection, so mixed fonts inside it are all
-                    // converted with the single name read above. Font.Name can come back empty
-                    // when the selection mixes fonts.
-                    sel.Text = text;
+                    // Every word of the selection is converted with the single name read above,
+                    // so mixed fonts inside it are all converted with it. Font.Name can come back
+                    // empty when the selection mixes fonts.
+                    ConvertWords(sel.Range, detected);
                     sel.Font.Name = StringResources.GetString553();
                     int commentsOnSel = 0;
                     try
@@ -200,7 +217,7 @@ namespace App.Formatting
                                 if (c.Range == null) continue;
                                 var cn = c.Range.Font.Name;
                                 var orig = c.Range.Text; var conv = ConvertText(orig, cn);
-                                if (conv != orig) c.Range.Text = conv;
+                                if (conv != orig) ConvertWords(c.Range, cn);
                                 c.Range.Font.Name = StringResources.GetString553();
                                 commentsOnSel++;
                             }
@@ -225,7 +242,7 @@ namespace App.Formatting
                             var font = p.Range.Font.Name;
                             var orig = p.Range.Text;
                             var conv = ConvertText(orig, font);
-                            if (conv != orig) { p.Range.Text = conv; converted++; }
+                            if (conv != orig) { ConvertWords(p.Range, font); converted++; }
                             // The font is set even when the text did not change, so
                             // already-Unicode paragraphs are still unified to the standard font.
                             p.Range.Font.Name = StringResources.GetString553();
@@ -242,10 +259,10 @@ namespace App.Formatting
                     {
                         try
                         {
-                            // Headers and footers only receive the standard font; their text is
-                            // not converted.
-                            foreach (Microsoft.Office.Interop.Word.HeaderFooter h in sec.Headers) h.Range.Font.Name = StringResources.GetString553();
-                            foreach (Microsoft.Office.Interop.Word.HeaderFooter f in sec.Footers) f.Range.Font.Name = StringResources.GetString553();
+                            // Headers and footers are converted with their own font name, then
+                            // receive the standard font.
+                            foreach (Microsoft.Office.Interop.Word.HeaderFooter h in sec.Headers) { ConvertWords(h.Range, h.Range.Font.Name); h.Range.Font.Name = StringResources.GetString553(); }
+                            foreach (Microsoft.Office.Interop.Word.HeaderFooter f in sec.Footers) { ConvertWords(f.Range, f.Range.Font.Name); f.Range.Font.Name = StringResources.GetString553(); }
                         }
                         catch { }
                     }
@@ -262,7 +279,7 @@ namespace App.Formatting
                                 if (c.Range == null) continue;
                                 var cn = c.Range.Font.Name;
                                 var orig = c.Range.Text; var conv = ConvertText(orig, cn);
-                                if (conv != orig) { c.Range.Text = conv; commentsConv++; }
+                                if (conv != orig) { ConvertWords(c.Range, cn); commentsConv++; }
                                 c.Range.Font.Name = StringResources.GetString553();
                             }
                             catch { }
@@ -277,7 +294,7 @@ namespace App.Formatting
                             {
                                 var fnm = fn.Range.Font.Name;
                                 var orig = fn.Range.Text; var conv = ConvertText(orig, fnm);
-                                if (conv != orig) fn.Range.Text = conv;
+                                if (conv != orig) ConvertWords(fn.Range, fnm);
                                 fn.Range.Font.Name = StringResources.GetString553();
                             }
                             catch { }
@@ -288,7 +305,7 @@ namespace App.Formatting
                             {
                                 var enm = en.Range.Font.Name;
                                 var orig = en.Range.Text; var conv = ConvertText(orig, enm);
-                                if (conv != orig) en.Range.Text = conv;
+                                if (conv != orig) ConvertWords(en.Range, enm);
                                 en.Range.Font.Name = StringResources.GetString553();
                             }
                             catch { }

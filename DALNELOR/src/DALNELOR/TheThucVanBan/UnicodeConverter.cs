@@ -163,7 +163,9 @@ namespace DALNELOR.TheThucVanBan
             {
                 // The TCVN3 group is tested first. A name matching both groups, or one merely
                 // containing "abc", is treated as TCVN3.
-                return ConvertTcvn3ToUnicode(text);
+                string unicode = ConvertTcvn3ToUnicode(text);
+                // The capitals-only fonts (.VnTimeH, .VnArialH...) show every letter as a capital.
+                return font.StartsWith(".vn") && font.EndsWith("h") ? unicode.ToUpper() : unicode;
             }
             // Nhóm nhận diện phông chữ VNI
             else if (font.StartsWith("vni-") || font.Contains("vni"))
@@ -174,6 +176,22 @@ namespace DALNELOR.TheThucVanBan
 
             // Unrecognized fonts get no table mapping, only FormC normalization.
             return text.Normalize(NormalizationForm.FormC);
+        }
+
+        /// <summary>
+        /// Chuyển mã từng từ trong vùng theo phông chữ cũ, để chữ đậm, nghiêng của từng từ được giữ nguyên.
+        /// </summary>
+        private static void ConvertWordsInRange(Range range, string fontName)
+        {
+            Words words = range.Words;
+            // From the last word back, so a VNI word that gets shorter does not move those still to come.
+            for (int i = words.Count; i >= 1; i--)
+            {
+                Range word = words[i];
+                string oldText = word.Text;
+                string newText = ConvertToStandardUnicode(oldText, fontName);
+                if (newText != oldText) word.Text = newText;
+            }
         }
 
         /// <summary>
@@ -205,12 +223,9 @@ namespace DALNELOR.TheThucVanBan
                 {
                     // Chuyển đổi chỉ trên phần được chọn
                     string fontName = selection.Font.Name;
-                    string oldText = selection.Text;
                     // One font name decides the encoding for the entire selection, so a single
                     // table is applied to all of it.
-                    string newText = ConvertToStandardUnicode(oldText, fontName);
-                    
-                    selection.Text = newText;
+                    ConvertWordsInRange(selection.Range, fontName);
                     // The font is set after the text is replaced, so the new text ends up in Times
                     // New Roman.
                     selection.Font.Name = "Times New Roman";
@@ -236,7 +251,7 @@ namespace DALNELOR.TheThucVanBan
                                     // Text is written back only when conversion changed it.
                                     if (commentNewText != commentOldText)
                                     {
-                                        comment.Range.Text = commentNewText;                                        
+                                        ConvertWordsInRange(comment.Range, commentFont);
                                     }
                                     comment.Range.Font.Name = "Times New Roman";
                                     // In this branch every processed comment is counted, changed
@@ -276,7 +291,7 @@ namespace DALNELOR.TheThucVanBan
                             // forced on every paragraph either way.
                             if (newText != oldText)
                             {
-                                p.Range.Text = newText;
+                                ConvertWordsInRange(p.Range, fontName);
                                 convertedCount++;
                             }
                             // Bước 2: Ép font chuẩn Times New Roman cho mọi đoạn văn bản trong tài liệu
@@ -303,13 +318,15 @@ namespace DALNELOR.TheThucVanBan
                         // and footers.
                         try
                         {
-                            // Headers and footers get the font only, with no encoding conversion.
+                            // Headers and footers are converted by the font of each, as comments are.
                             foreach (HeaderFooter header in section.Headers)
                             {
+                                ConvertWordsInRange(header.Range, header.Range.Font.Name);
                                 header.Range.Font.Name = "Times New Roman";
                             }
                             foreach (HeaderFooter footer in section.Footers)
                             {
+                                ConvertWordsInRange(footer.Range, footer.Range.Font.Name);
                                 footer.Range.Font.Name = "Times New Roman";
                             }
                         }
@@ -335,7 +352,7 @@ namespace DALNELOR.TheThucVanBan
 
                                     if (commentNewText != commentOldText)
                                     {
-                                        comment.Range.Text = commentNewText;
+                                        ConvertWordsInRange(comment.Range, commentFont);
                                         commentsConverted++;
                                     }
                                     comment.Range.Font.Name = "Times New Roman";
@@ -359,7 +376,7 @@ namespace DALNELOR.TheThucVanBan
                                 string newText = ConvertToStandardUnicode(oldText, fontName);
                                 if (newText != oldText)
                                 {
-                                    footnote.Range.Text = newText;
+                                    ConvertWordsInRange(footnote.Range, fontName);
                                 }
                                 footnote.Range.Font.Name = "Times New Roman";
                             }
@@ -375,7 +392,7 @@ namespace DALNELOR.TheThucVanBan
                                 string newText = ConvertToStandardUnicode(oldText, fontName);
                                 if (newText != oldText)
                                 {
-                                    endnote.Range.Text = newText;
+                                    ConvertWordsInRange(endnote.Range, fontName);
                                 }
                                 endnote.Range.Font.Name = "Times New Roman";
                             }

@@ -32,16 +32,17 @@ namespace DALNELOR.Tests
             a.Doc.Paragraphs[1].Range.Font.Name = ".VnTime";
             a.Doc.Range(3, 6).Font.Bold = 1;
             a.Doc.Paragraphs[2].Range.Font.Name = ".VnTimeH";
-            var sec = a.Doc.Sections[1];
-            sec.Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text = "Së T\u00ad ph¸p";
-            sec.Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Font.Name = ".VnTime";
-            sec.Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text = "Trang cuoái";
-            sec.Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Font.Name = "VNI-Times";
+            var header = a.Doc.Sections[1].Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary];
+            var footer = a.Doc.Sections[1].Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary];
+            header.Range.Text = "Së T\u00ad ph¸p";
+            header.Range.Font.Name = ".VnTime";
+            footer.Range.Text = "Trang cuoái";
+            footer.Range.Font.Name = "VNI-Times";
             a.Click("btnChuyenMa");
             Assert.Equal(new[] { 0, 0, 0, -1, -1, -1, 0, 0, 0, 0 }, a.Doc.Paragraphs[1].Range.Characters.Cast<Word.Range>().Select(c => c.Font.Bold).Take(10));
             Assert.Equal("Sở Tư pháp\rCỘNG HÒA\r", a.Text);
-            Assert.Equal("Sở Tư pháp", sec.Headers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text.TrimEnd('\r'));
-            Assert.Equal("Trang cuối", sec.Footers[Word.WdHeaderFooterIndex.wdHeaderFooterPrimary].Range.Text.TrimEnd('\r'));
+            Assert.Equal("Sở Tư pháp", header.Range.Text.TrimEnd('\r'));
+            Assert.Equal("Trang cuối", footer.Range.Text.TrimEnd('\r'));
 
             // The same paragraph, selected.
             var b = new AddIn("Së T\u00ad ph¸p");
